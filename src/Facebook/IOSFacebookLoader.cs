@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace Facebook
+{
+		public class IOSFacebookLoader : FB.CompiledFacebookLoader
+		{
+				public IOSFacebookLoader ()
+				{
+				}
+
+				protected override IFacebook fb {
+						get {
+								return FBComponentFactory.GetComponent<IOSFacebook> (IfNotExist.AddNew);
+						}
+				}
+		}
+}
