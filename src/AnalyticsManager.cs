@@ -1,5 +1,4 @@
 using UnityEngine;
-using ChartboostSDK;
 using System;
 using System.Collections.Generic;
 

@@ -71,7 +71,8 @@ public enum PopUpType
 	IAPInGamePlay,
 	PlayerWinLoseDialog,
 	NOInternetSplashScreenDialog,
-InsufficientCoinsDialog
+InsufficientCoinsDialog,
+	CLEAR_ALL
 }
 /// <summary>
 /// Binds a screen id to its screen and animation for inspector setup.
@@ -137,7 +138,8 @@ public enum OnlineState
 
 public enum TimerEventType {
 	TICK,
-	ENDED
+	ENDED,
+	FIRED
 }
 
 public enum RequestType
@@ -218,6 +220,31 @@ public enum SitOutState{
 /// <summary>
 /// Numbering starts at 1, so no suit has the value 0.
 /// </summary>
+/// <summary>
+/// Card ranks 1 to 13, numbered like Suite.
+/// </summary>
+public enum Rank{
+	Ace=1,
+	Two,
+	Three,
+	Four,
+	Five,
+	Six,
+	Seven,
+	Eight,
+	Nine,
+	Ten,
+	Jack,
+	Queen,
+	King
+}
+public enum TurnType{
+	BLIND,
+	CHAAL,
+	PACK,
+	SHOW,
+	SIDE_SHOW
+}
 public enum Suite{
 	Heart=1,
 	Spade,

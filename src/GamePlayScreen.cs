@@ -1452,7 +1452,7 @@ public class GamePlayScreen : AbstractScreen
 	
 	void ManageSitOutBtn ()
 	{
-		if (TeenPattiFactory.game.mySittedPlayer != null && TeenPattiFactory.game.mySittedPlayer.sitOutState == SitOutState.NONE) {
+		if (TeenPattiFactory.game.mySittedPlayer != null && TeenPattiFactory.game.mySittedPlayer.sitOutState == SitOutState.NORMAL) {
 			if (TeenPattiFactory.game.mySittedPlayer.playerState == PlayerState.ONBREAK) {
 				sitOutBtn.SetActive (false);
 				resumeGameBtn.SetActive (true);

@@ -1,4 +1,3 @@
-using Gameframework;
 using UnityEngine;
 
 public class MinimizationProcess : MonoBehaviour {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Gameframework;
 
 public class NoInternetSplashScreenDialog : PopUpBase
 {

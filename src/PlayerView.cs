@@ -810,7 +810,7 @@ public class PlayerView : MonoBehaviour {
 					// the turn is the local user's; timerSitOutRequest then blocks repeats until
 					// the timer ends or the turn moves to someone else.
 					if (e.totalTimeElapsed <= 0.05f && TeenPattiFactory.game.joinTable.gamedata.currentplayerId == ProfileData.playerId && timerSitOutRequest) {
-						GamePlayScreen.Instance.SitOut (autoRequest:true);
+						GamePlayScreen.Instance.SitOut (true);
 						timerSitOutRequest = false;
 					}
 				} else {

@@ -64,14 +64,14 @@ public class PopUpManager : MonoBehaviour {
 		}
 	}
 
-	public static PopUpBase ShowOverlayedPopUp(PopUpType popup, bool playAnim = true, System.Action callBack = null, object data = null)
+	public static PopUpBase ShowOverlayedPopUp(PopUpType popup, bool playAnim = true, System.Action callBack = null, object param = null)
 	{
 		// A dialog already open is not reopened and its callback is not called.
 		if(popup != PopUpType.CLEAR_ALL && !CurrentOverlayedPopUps.Contains(popup))
 		{
 			CurrentOverlayedPopUps.Add(popup);
 			dPopup[popup].popUpBase.gameObject.SetActive(true);
-			dPopup[popup].popUpBase.OnShow(data);
+			dPopup[popup].popUpBase.OnShow(param);
 			if(dPopup[popup].anim != null && playAnim)
 			{
 				dPopup[popup].anim.OnOpenAnimStart(

@@ -63,7 +63,7 @@ public class ScreenManager : MonoBehaviour {
 
 	private static AbstractScreen EnableNewScreen(ScreenEnum screen , object optionalData , Action callBack , bool showAnim){
 		
-		if (currentScreen != ScreenEnum.NONE) {
+		if (currentScreen != ScreenEnum.None) {
 			// With animation, the switch happens in the hide callback; until then currentScreen
 			// and screenState keep their old values.
 			if(screens[currentScreen].anim != null && showAnim){

@@ -1,6 +1,5 @@
 using UnityEngine;
 using SimpleJson;
-using PokerPlayerProfile;
 
 /// <summary>
 /// Shared error dialog whose behaviour is chosen by the string passed to OnShow; that string is

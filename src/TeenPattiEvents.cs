@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using SimpleJson;
 using Game.PokerGame.Data;
-using Game.PokerGame.Data.Enums;
 
 /// <summary>
 /// Static hub for table events. Static events hold their handlers for the app's lifetime, so

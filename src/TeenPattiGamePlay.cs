@@ -1126,7 +1126,7 @@ public class TeenPattiGamePlay
 		}, JsonFactory.CardSeen(joinTable.channelid, ProfileData.playerId));
 	}
 
-	public void LeaveRequest(bool isStandUp, Action<bool> callbackLeave = null)
+	public void LeaveRequest(bool isStandUp = false, Action<bool> callbackLeave = null)
 	{
 		// Values of -1 are sent when the local player is not in the players dictionary.
 		int seatIdx = -1;

@@ -3,7 +3,7 @@ using UnityEngine;
 
 
 /// <summary>
-/// Counts down time seconds and raises TICK roughly every tick seconds and ENDED when it runs out.
+/// Counts down time seconds and raises FIRED when a full countdown starts, TICK roughly every tick seconds and ENDED when it runs out.
 /// </summary>
 public class Timer : MonoBehaviour {
 
@@ -54,7 +54,7 @@ public class Timer : MonoBehaviour {
 		set {isTicking = value;}
 	}
 
-	public  static Timer InstantiateTimer (float time, float tick) {
+	public  static Timer InstantiateTimer (float time, float tick = 0) {
 		// Returns any timer already tagged "timer" and ignores the given values; only a new timer
 		// gets them.
 		var obj = GameObject.FindGameObjectWithTag("timer");
@@ -114,6 +114,9 @@ public class Timer : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {			
 		if (isRunning) {
+			if(TimerEvent!=null && tempTime >= time) {
+				TimerEvent(this,new TimerEventArgs(TimerEventType.FIRED,(time - tempTime)));
+			}
 			if(tempTime > 0) {
 				tempTime-= Time.deltaTime;
 				if(tempTick > 0) {

@@ -1,11 +1,6 @@
 using UnityEngine;
 
 
-public enum MOTION
-{
-	
-	CURVE,LERP,MOVETOWARDS
-}
 
 /// <summary>
 /// Moves the object toward a target and calls the callback once it is within offset.
@@ -24,7 +19,7 @@ public class TranslateGO : MonoBehaviour {
 	private Vector3 resetPosition;
 	private bool isLocal;
 
-	public void Translate (Vector3 target, float speed, float offset, System.Action<object> callback, object callBackData, bool isLocal = false) {
+	public void Translate (Vector3 target, float speed, float offset, System.Action<object> callback, object callBackData = null, bool isLocal = false) {
 		this.isLocal = isLocal;
 		if(isLocal) {
 			// Stores the start position, used as the curve origin and restored by Reset.

@@ -15,7 +15,7 @@ public class UILabelNumberTween : MonoBehaviour {
 	/// Counts the label's number toward target in about steps frames, moving a whole number each
 	/// frame; a call made during a tween is ignored.
 	/// </summary>
-	public void StartTweening (decimal target, long steps) {
+	public void StartTweening (decimal target, long steps = 10) {
 		if(uiLabel == null) {
 			uiLabel = GetComponent<UILabel>();
 		}

@@ -1,0 +1,41 @@
+// Stand-in for NGUI's UIInput: a text value, cut to characterLimit when that is above 0, that runs onChange
+// when it changes.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIInput : MonoBehaviour
+{
+    public static UIInput current;
+
+    public int characterLimit;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+    private string text = "";
+
+    public string value
+    {
+        get { return text; }
+        set
+        {
+            string v = value ?? "";
+            if (characterLimit > 0 && v.Length > characterLimit)
+            {
+                v = v.Substring(0, characterLimit);
+            }
+            if (v == text)
+            {
+                return;
+            }
+            text = v;
+            UIInput previous = current;
+            current = this;
+            try
+            {
+                EventDelegate.Execute(onChange);
+            }
+            finally
+            {
+                current = previous;
+            }
+        }
+    }
+}
