@@ -7,6 +7,7 @@ public class GameConfig : MonoBehaviour
     public static string Port = "";
     public bool isOffline;
     public bool isLocal;
+    public string localServer = "127.0.0.1";
     public static string Link;
     public static string MaintenanceLink;
     public static RoomData roomData;
@@ -56,7 +57,7 @@ public class GameConfig : MonoBehaviour
 
     void setLocalUrls()
     {
-        Host = "203.0.113.12";
+        Host = localServer;
         Port = "3014";
         Link = "http://" + Host + ":3001/registerplayer";
         MaintenanceLink = "http://" + Host + ":3001/getGameState";

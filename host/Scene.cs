@@ -1,0 +1,182 @@
+// The host's scene set-up: what the Unity scene held, built in code in its plainest form. The
+// managers, ScreenManager with the five screens (SplashScreen active), PopUpManager with every
+// dialog the code opens, each with one of the project's AbstractAnim classes, and the arrays and
+// templates that the scripts index. Everything else a script looks up is added blank by the engine
+// stand-in when it is first asked for.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Scene
+{
+    const float FadeSpeed = 4f;
+
+    public static readonly Dictionary<PopUpType, Type> Dialogs = new Dictionary<PopUpType, Type>
+    {
+        { PopUpType.AvatarDialog, typeof(AvatarDialog) },
+        { PopUpType.BackOptionsDialog, typeof(BackOptionsDialog) },
+        { PopUpType.ChatDialog, typeof(ChatDialog) },
+        { PopUpType.GameInfoDialog, typeof(GameInfoDialog) },
+        { PopUpType.HelpDialog, typeof(HelpDialog) },
+        { PopUpType.ProfileDialog, typeof(ProfileDialog) },
+        { PopUpType.QuitMenuDialog, typeof(QuitMenuDialog) },
+        { PopUpType.QuitTableDialog, typeof(QuitTableDialog) },
+        { PopUpType.RoomSettings_OptionsDialog, typeof(RoomSettings_OptionsDialog) },
+        { PopUpType.SideShowDialog, typeof(SideShowDialog) },
+        { PopUpType.SomethingWentWrongDialog, typeof(SomethingWentWrongDialog) },
+        { PopUpType.BuyInGameDialogue, typeof(TopUpDialog) },
+        { PopUpType.GameplaySettings_OptionsDialog, typeof(GameplaySettings_OptionsDialog) },
+        { PopUpType.DealerAvatarDialog, typeof(DealerAvatarDialog) },
+        { PopUpType.WrongFormatDialog, typeof(WrongFormatDialogBox) },
+        { PopUpType.MultipleLogin, typeof(MultipleLoginDialog) },
+        { PopUpType.TopUpMsgDialogue, typeof(TopupMsgDialogue) },
+        { PopUpType.TipToDealer, typeof(TipToDealer) },
+        { PopUpType.InGameTopUpDialog, typeof(InGameTopUpDialog) },
+        { PopUpType.ResetPasswordDialog, typeof(ResetPasswordDialog) },
+        { PopUpType.AntiBankingBuyUpDialog, typeof(AntiBankingBuyUpDialog) },
+        { PopUpType.MultiPleTableDialog, typeof(MultipleTableDialogue) },
+        { PopUpType.RedeemDialog, typeof(RedeemDialog) },
+        { PopUpType.LoginDialog, typeof(LoginDialogue) },
+        { PopUpType.IAPDialog, typeof(IAPDialog) },
+        { PopUpType.DailyBonusDialog, typeof(DailyBonusDialog) },
+        { PopUpType.RateUsDialog, typeof(RateUsDialog) },
+        { PopUpType.LobbySettingDialog, typeof(LobbySettingDialog) },
+        { PopUpType.IAPInGamePlay, typeof(IAPInGamePlay) },
+        { PopUpType.PlayerWinLoseDialog, typeof(PlayerWinLoseDialog) },
+        { PopUpType.NOInternetSplashScreenDialog, typeof(NoInternetSplashScreenDialog) },
+        { PopUpType.InsufficientCoinsDialog, typeof(InsufficientCoinsDialogue) },
+    };
+
+    static readonly Dictionary<ScreenEnum, Type> Screens = new Dictionary<ScreenEnum, Type>
+    {
+        { ScreenEnum.SplashScreen, typeof(SplashScreen) },
+        { ScreenEnum.LoginScreen, typeof(LoginScreen) },
+        { ScreenEnum.RoomScreen, typeof(RoomScreen) },
+        { ScreenEnum.TableScreen, typeof(TableScreen) },
+        { ScreenEnum.GamePlayScreen, typeof(GamePlayScreen) },
+    };
+
+    /// <summary>Builds the scene and wakes it; the game then starts on the next frames.</summary>
+    public static GameObject Build(string server)
+    {
+        ScreenManager.screens.Clear();
+        PopUpManager.dPopup.Clear();
+        PopUpManager.CurrentOverlayedPopUps.Clear();
+        GCMConstant._NodeLink = "http://" + server + ":3001/";
+
+        GameObject root = new GameObject("UI Root");
+        root.SetActive(false);
+
+        GameConfig config = Add<GameConfig>(root, "GameConfig");
+        config.isLocal = true;
+        config.localServer = server;
+        foreach (Type manager in new[] { typeof(API), typeof(EventProcessor), typeof(DisconnectionProcess), typeof(AdManager),
+            typeof(AdandIAPManager), typeof(AnalyticsManager), typeof(FaceBookAPI), typeof(PNS), typeof(MinimizationProcess),
+            typeof(DailyBonusTimer) })
+        {
+            Child(root, manager.Name).AddComponent(manager);
+        }
+        BuildAudio(root);
+        BuildCards(root);
+
+        PopUpManager popUps = Add<PopUpManager>(root, "PopUps");
+        List<PopUpManager.PopUpData> popUpList = new List<PopUpManager.PopUpData>();
+        foreach (KeyValuePair<PopUpType, Type> dialog in Dialogs)
+        {
+            GameObject go = Child(popUps.gameObject, dialog.Key.ToString());
+            go.SetActive(false);
+            PopUpBase popUpBase = (PopUpBase)go.AddComponent(dialog.Value);
+            Fade(go);
+            popUpList.Add(new PopUpManager.PopUpData { popUpType = dialog.Key, popUpBase = popUpBase });
+        }
+        popUps.popUpList = popUpList.ToArray();
+        popUps.loadingPopCircle = Hidden(popUps.gameObject, "LoadingCircle");
+        popUps.loadingPopText = Hidden(popUps.gameObject, "LoadingText");
+        BuildDialogContents();
+
+        ScreenManager screenManager = Add<ScreenManager>(root, "Screens");
+        List<ScreenData> screenList = new List<ScreenData>();
+        foreach (KeyValuePair<ScreenEnum, Type> screen in Screens)
+        {
+            GameObject go = Child(screenManager.gameObject, screen.Key.ToString());
+            go.SetActive(screen.Key == ScreenEnum.SplashScreen);
+            AbstractScreen abstractScreen = (AbstractScreen)go.AddComponent(screen.Value);
+            Fade(go);
+            screenList.Add(new ScreenData { screenEnum = screen.Key, ascreen = abstractScreen });
+        }
+        screenManager.screenList = screenList.ToArray();
+        screenManager.loadingPopCircle = Hidden(screenManager.gameObject, "LoadingCircle");
+        screenManager.loadingPopText = Hidden(screenManager.gameObject, "LoadingText");
+        BuildScreenContents();
+
+        root.SetActive(true);
+        return root;
+    }
+
+    static T Add<T>(GameObject parent, string name) where T : Component
+    {
+        return Child(parent, name).AddComponent<T>();
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+
+    static GameObject Hidden(GameObject parent, string name)
+    {
+        GameObject go = Child(parent, name);
+        go.SetActive(false);
+        return go;
+    }
+
+    static void Fade(GameObject go)
+    {
+        FadeInOutAnim anim = go.AddComponent<FadeInOutAnim>();
+        anim.fadeSpeed = FadeSpeed;
+    }
+
+    static void BuildAudio(GameObject root)
+    {
+        Audiomanager audio = Add<Audiomanager>(root, "Audiomanager");
+        List<SFXItem> sfx = new List<SFXItem>();
+        foreach (SFX item in Enum.GetValues(typeof(SFX)))
+        {
+            sfx.Add(new SFXItem { _sfx = item, _audioClip = new AudioClip { name = item.ToString() } });
+        }
+        List<MusicItem> music = new List<MusicItem>();
+        foreach (Music item in Enum.GetValues(typeof(Music)))
+        {
+            music.Add(new MusicItem { _music = item, _audioMusic = new AudioClip { name = item.ToString() } });
+        }
+        audio._sfxitems = sfx.ToArray();
+        audio._musicItems = music.ToArray();
+    }
+
+    /// <summary>The card template (back, suit and rank renderers) and the sprites CardGenerator finds by name.</summary>
+    static void BuildCards(GameObject root)
+    {
+        CardGenerator cards = Add<CardGenerator>(root, "CardGenerator");
+        List<Sprite> sprites = new List<Sprite>();
+        foreach (string name in new[] { "CLUB", "DIAMOND", "SPADE", "HEART", "A", "K", "Q", "J", "10", "9", "8", "7", "6", "5", "4", "3", "2" })
+        {
+            sprites.Add(new Sprite { name = name + ".png" });
+        }
+        cards._Sprites = sprites.ToArray();
+        GameObject template = Hidden(cards.gameObject, "CardTemplate");
+        template.AddComponent<SpriteRenderer>();
+        Child(template, "Suit").AddComponent<SpriteRenderer>();
+        Child(template, "Rank").AddComponent<SpriteRenderer>();
+        cards.CardTemplate = template;
+    }
+
+    static void BuildDialogContents()
+    {
+    }
+
+    static void BuildScreenContents()
+    {
+    }
+}
