@@ -188,7 +188,7 @@ namespace GameServerStandIn
             JsonObject player = O("playerToken", a.Token, "playerName", a.Name, "playerAvatarId", a.AvatarId,
                 "playerEmail", a.Email, "isHourlyBonusCollected", a.HourlyCollected, "isDailyBonusCollected", a.DailyCollected,
                 "playerRefForAdmin", a.RefId, "coins", a.Coins);
-            return O("status", true, "info", "Login verified", "host", "127.0.0.1", "port", ConnectorPort, "coins", a.Coins,
+            return O("status", true, "info", "Login verified", "host", Address, "port", ConnectorPort, "coins", a.Coins,
                 "hourlyBonusRemainingTime", HourlyRemaining(a), "player", player,
                 "dailyBonusValue", BonusValue(DailyBonus), "hourlyBonusValue", BonusValue(HourlyBonus));
         }

@@ -10,12 +10,18 @@ namespace GameServerStandIn
         public static int Main(string[] args)
         {
             int http = 3001, gate = 3014, connector = 3010;
+            string address = "127.0.0.1";
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 int value;
+                if (args[i] == "--address")
+                {
+                    address = args[i + 1];
+                    continue;
+                }
                 if (!int.TryParse(args[i + 1], out value))
                 {
-                    Console.Error.WriteLine("usage: GameServer [--http N] [--gate N] [--connector N]");
+                    Console.Error.WriteLine("usage: GameServer [--address 127.0.0.N] [--http N] [--gate N] [--connector N]");
                     return 2;
                 }
                 switch (args[i])
@@ -29,6 +35,7 @@ namespace GameServerStandIn
                 }
             }
             Server server = new Server(http, gate, connector);
+            server.Address = address;
             server.Log = line => Console.WriteLine(line);
             server.Start();
             Console.WriteLine("listening http=" + server.HttpPort + " gate=" + server.GatePort + " connector=" + server.ConnectorPort);

@@ -1,5 +1,5 @@
 // A plain stand-in of the game's Rails and Pomelo servers: the listeners, the framing, the HTTP
-// part, the standard-input commands and the JSON helpers. Everything listens on 127.0.0.1 only.
+// part, the standard-input commands and the JSON helpers. Everything listens on a loopback address only (127.0.0.1 by default).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,6 +27,9 @@ namespace GameServerStandIn
 
     public partial class Server
     {
+        /// <summary>The loopback address everything listens on (127.0.0.1 unless set before Start).</summary>
+        public string Address { get; set; } = "127.0.0.1";
+
         public int HttpPort { get; private set; }
         public int GatePort { get; private set; }
         public int ConnectorPort { get; private set; }
@@ -71,21 +74,21 @@ namespace GameServerStandIn
         public void Start()
         {
             running = true;
-            gateListener = new TcpListener(IPAddress.Loopback, GatePort);
+            gateListener = new TcpListener(IPAddress.Parse(Address), GatePort);
             gateListener.Start();
             GatePort = ((IPEndPoint)gateListener.LocalEndpoint).Port;
-            connectorListener = new TcpListener(IPAddress.Loopback, ConnectorPort);
+            connectorListener = new TcpListener(IPAddress.Parse(Address), ConnectorPort);
             connectorListener.Start();
             ConnectorPort = ((IPEndPoint)connectorListener.LocalEndpoint).Port;
             if (HttpPort == 0)
             {
-                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+                TcpListener probe = new TcpListener(IPAddress.Parse(Address), 0);
                 probe.Start();
                 HttpPort = ((IPEndPoint)probe.LocalEndpoint).Port;
                 probe.Stop();
             }
             http = new HttpListener();
-            http.Prefixes.Add("http://127.0.0.1:" + HttpPort + "/");
+            http.Prefixes.Add("http://" + Address + ":" + HttpPort + "/");
             http.Start();
             StartThread(() => AcceptLoop(gateListener, true));
             StartThread(() => AcceptLoop(connectorListener, false));
