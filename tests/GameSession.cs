@@ -1,0 +1,150 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Threading;
+using GameServerStandIn;
+using UnityEngine;
+
+/// <summary>
+/// One run of the game as the host starts it: the host's scene set-up against the server stand-in
+/// (one server for the whole test run, on a loopback address of its own), with a fresh data folder.
+/// </summary>
+public sealed class GameSession : IDisposable
+{
+    public const string Address = "127.0.0.42";
+
+    static Server server;
+
+    public static Server Server
+    {
+        get
+        {
+            if (server == null)
+            {
+                server = new Server(3001, 3014, 3010) { Address = Address, StartSeconds = 1, DealSeconds = 1, MoveSeconds = 0.3, NextHandSeconds = 2 };
+                server.Start();
+            }
+            return server;
+        }
+    }
+
+    public readonly string DataFolder;
+
+    public GameSession(bool start = true, string dataFolder = null)
+    {
+        Server.GameState = "Running";
+        Server.LatestVersion = 2;
+        PlayerLoop.Reset();
+        Debug.Writer = TextWriter.Null;
+        DataFolder = dataFolder ?? Directory.CreateTempSubdirectory("teenpatti").FullName;
+        PlayerPrefs.Folder = DataFolder;
+        ResetStatics();
+        if (start)
+        {
+            Scene.Build(Address);
+        }
+    }
+
+    /// <summary>Starts the game and waits for the lobby.</summary>
+    public static GameSession InLobby()
+    {
+        GameSession game = new GameSession();
+        game.Until(() => ScreenManager.currentScreen == ScreenEnum.LoginScreen && ScreenManager.screenState == ScreenState.SHOWN);
+        return game;
+    }
+
+    /// <summary>Runs frames (1/30 s of game time each) for about the given real time.</summary>
+    public void Wait(double seconds)
+    {
+        Until(() => false, seconds, false);
+    }
+
+    /// <summary>Runs frames until the condition holds; false when the time ran out.</summary>
+    public bool Until(Func<bool> condition, double seconds = 10, bool mustHold = true)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+        while (DateTime.UtcNow < end)
+        {
+            PlayerLoop.RunFrame(1f / 30f);
+            if (condition())
+            {
+                return true;
+            }
+            Thread.Sleep(5);
+        }
+        if (mustHold)
+        {
+            throw new TimeoutException("condition not met in " + seconds + " s; screen " + ScreenManager.currentScreen
+                + ", popups " + string.Join(",", PopUpManager.CurrentOverlayedPopUps));
+        }
+        return false;
+    }
+
+    public void Click(string name)
+    {
+        Program.Click(name);
+        PlayerLoop.RunFrame(1f / 30f);
+    }
+
+    public void Type(string name, string text)
+    {
+        Program.Type(name, text);
+        PlayerLoop.RunFrame(1f / 30f);
+    }
+
+    public static GameObject Find(string name)
+    {
+        return Program.Find(name);
+    }
+
+    /// <summary>The text of the active label at that path, or null.</summary>
+    public static string Text(string name)
+    {
+        GameObject go = Program.Find(name);
+        UILabel label;
+        return go != null && go.TryGetComponent<UILabel>(out label) ? label.text : null;
+    }
+
+    public static bool IsOpen(PopUpType popUp)
+    {
+        return PopUpManager.CurrentOverlayedPopUps.Contains(popUp);
+    }
+
+    public void Dispose()
+    {
+        API.Disconnect();
+        PlayerLoop.Reset();
+    }
+
+    /// <summary>
+    /// A new process starts with the game's statics at their defaults: every static field is
+    /// cleared and the static constructors run again (so PlayerLocalData reads the new data folder).
+    /// </summary>
+    static void ResetStatics()
+    {
+        foreach (System.Type type in typeof(ScreenManager).Assembly.GetTypes())
+        {
+            if (type.Namespace == "UnityEngine" || type.ContainsGenericParameters || type.Name.StartsWith("<"))
+            {
+                continue;
+            }
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (field.IsLiteral || field.IsInitOnly)
+                {
+                    continue;
+                }
+                field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+            }
+            if (type.TypeInitializer != null)
+            {
+                DynamicMethod rerun = new DynamicMethod("rerun", null, System.Type.EmptyTypes, type.Module, true);
+                ILGenerator il = rerun.GetILGenerator();
+                il.Emit(OpCodes.Call, type.TypeInitializer);
+                il.Emit(OpCodes.Ret);
+                ((Action)rerun.CreateDelegate(typeof(Action)))();
+            }
+        }
+    }
+}
