@@ -142,11 +142,12 @@ public abstract class UITweener : MonoBehaviour
         Play(false);
     }
 
-    // Back to the start of the current direction, with the delay to wait again; the value is not applied.
+    // Back to the start of the current direction, with the delay to wait again, and applies that start value (as NGUI does).
     public void ResetToBeginning()
     {
         waited = 0f;
         factor = direction > 0f ? 0f : 1f;
+        Sample(factor, false);
     }
 
     public void SetOnFinished(EventDelegate.Callback del)
