@@ -50,11 +50,11 @@ public class EngineTests
     [Fact]
     public void ScreenManagerSwitchesScreensAfterTheFades()
     {
-        RecordingApi api = Scene.Server();
-        GameObject root = Scene.Root("ScreenManager");
+        RecordingApi api = TestScene.Server();
+        GameObject root = TestScene.Root("ScreenManager");
         ScreenManager manager = root.AddComponent<ScreenManager>();
-        SplashScreen splash = Scene.Child<SplashScreen>(root, "SplashScreen");
-        TableScreen table = Scene.Child<TableScreen>(root, "TableScreen", false);
+        SplashScreen splash = TestScene.Child<SplashScreen>(root, "SplashScreen");
+        TableScreen table = TestScene.Child<TableScreen>(root, "TableScreen", false);
         splash.gameObject.AddComponent<FadeInOutAnim>().fadeSpeed = 10f;
         table.gameObject.AddComponent<FadeInOutAnim>().fadeSpeed = 10f;
         manager.screenList = new[]
@@ -63,7 +63,7 @@ public class EngineTests
             new ScreenData { screenEnum = ScreenEnum.TableScreen, ascreen = table }
         };
         root.SetActive(true);
-        Assert.True(Scene.RunUntil(() => ScreenManager.screenState == ScreenState.SHOWN));
+        Assert.True(TestScene.RunUntil(() => ScreenManager.screenState == ScreenState.SHOWN));
         Assert.Equal(ScreenEnum.SplashScreen, ScreenManager.currentScreen);
         Assert.True(splash.IsInvoking("ShowLoginScreen"));
         splash.CancelInvoke();
@@ -72,12 +72,12 @@ public class EngineTests
         ScreenManager.ShowScreen(ScreenEnum.TableScreen, new Room { id = "r1" }, () => shown = true);
         Assert.Equal(ScreenEnum.SplashScreen, ScreenManager.currentScreen);
         Assert.True(splash.gameObject.activeSelf);
-        Assert.True(Scene.RunUntil(() => ScreenManager.currentScreen == ScreenEnum.TableScreen));
+        Assert.True(TestScene.RunUntil(() => ScreenManager.currentScreen == ScreenEnum.TableScreen));
         Assert.False(splash.gameObject.activeSelf);
         Assert.True(table.gameObject.activeSelf);
         Assert.Equal(new[] { "connector.entryHandler.getChannelsOfRoom" }, api.Routes);
         Assert.False(shown);
-        Assert.True(Scene.RunUntil(() => shown));
+        Assert.True(TestScene.RunUntil(() => shown));
         Assert.Equal(ScreenState.SHOWN, ScreenManager.screenState);
 
         GameObject row = new GameObject("TableRow");
@@ -93,14 +93,14 @@ public class EngineTests
     [Fact]
     public void PopUpsStackAndEscapeClosesTheTopOne()
     {
-        Scene.Audio();
-        GameObject root = Scene.Root("PopUpManager");
+        TestScene.Audio();
+        GameObject root = TestScene.Root("PopUpManager");
         PopUpManager manager = root.AddComponent<PopUpManager>();
         manager.loadingPopCircle.SetActive(false);
         manager.loadingPopText.SetActive(false);
-        HelpDialog help = Scene.Child<HelpDialog>(root, "HelpDialog", false);
-        QuitMenuDialog quit = Scene.Child<QuitMenuDialog>(root, "QuitMenuDialog", false);
-        RateUsDialog rate = Scene.Child<RateUsDialog>(root, "RateUsDialog", false);
+        HelpDialog help = TestScene.Child<HelpDialog>(root, "HelpDialog", false);
+        QuitMenuDialog quit = TestScene.Child<QuitMenuDialog>(root, "QuitMenuDialog", false);
+        RateUsDialog rate = TestScene.Child<RateUsDialog>(root, "RateUsDialog", false);
         rate.gameObject.AddComponent<FadeInOutAnim>().fadeSpeed = 10f;
         manager.popUpList = new[]
         {
@@ -118,17 +118,17 @@ public class EngineTests
         Assert.Equal(0, PlayerLocalData.PlayerQuitCount);
 
         PlayerLoop.PressKey(KeyCode.Escape);
-        PlayerLoop.RunFrame(Scene.Frame);
+        PlayerLoop.RunFrame(TestScene.Frame);
         Assert.Contains(PopUpType.RateUsDialog, PopUpManager.CurrentOverlayedPopUps);
-        Assert.True(Scene.RunUntil(() => !rate.gameObject.activeSelf));
+        Assert.True(TestScene.RunUntil(() => !rate.gameObject.activeSelf));
         Assert.Equal(new[] { PopUpType.HelpDialog, PopUpType.QuitMenuDialog }, PopUpManager.CurrentOverlayedPopUps);
 
         PlayerLoop.PressKey(KeyCode.Escape);
-        PlayerLoop.RunFrame(Scene.Frame);
+        PlayerLoop.RunFrame(TestScene.Frame);
         Assert.True(quit.gameObject.activeSelf);
         quit.OnButtonClick(new GameObject("NoBtn"));
         PlayerLoop.PressKey(KeyCode.Escape);
-        PlayerLoop.RunFrame(Scene.Frame);
+        PlayerLoop.RunFrame(TestScene.Frame);
         Assert.Empty(PopUpManager.CurrentOverlayedPopUps);
         Assert.False(help.gameObject.activeSelf || quit.gameObject.activeSelf);
         Assert.Empty(PlayerLoop.Exceptions);

@@ -18,9 +18,9 @@ public class TweenTests
         label.text = "100";
         UILabelNumberTween counter = label.gameObject.AddComponent<UILabelNumberTween>();
         counter.StartTweening(1000m, 10);
-        PlayerLoop.RunFrame(Scene.Frame);
+        PlayerLoop.RunFrame(TestScene.Frame);
         Assert.Equal("190", label.text);
-        Assert.True(Scene.RunUntil(() => !counter.Tween, 1f));
+        Assert.True(TestScene.RunUntil(() => !counter.Tween, 1f));
         Assert.Equal("1000", label.text);
         Assert.Equal(10, PlayerLoop.FrameCount);
     }
@@ -28,9 +28,9 @@ public class TweenTests
     [Fact]
     public void BootChipFliesToThePotThenCallsBack()
     {
-        Scene.Audio();
-        Scene.Server("bot");
-        GameObject root = Scene.Root("Seat");
+        TestScene.Audio();
+        TestScene.Server("bot");
+        GameObject root = TestScene.Root("Seat");
         PlayerView seat = root.AddComponent<PlayerView>();
         GameObject chip = seat.bootAmountUI;
         chip.transform.localPosition = new Vector3(-200f, -100f, 0f);
@@ -47,12 +47,12 @@ public class TweenTests
         seat.ActivateBootAmt(MoveType.CHAAL, 20m, () => called++);
         Assert.True(chip.activeSelf);
         Assert.Equal("20", seat.playerChipAmount.text);
-        Scene.Run(0.5f);
+        TestScene.Run(0.5f);
         Assert.Equal(0, called);
         Assert.InRange(chip.transform.localPosition.x, -150f, -50f);
-        Assert.True(Scene.RunUntil(() => called == 1, 1f));
+        Assert.True(TestScene.RunUntil(() => called == 1, 1f));
         Assert.Equal(new Vector3(9f, 88f, 0f), chip.transform.localPosition);
-        Assert.True(Scene.RunUntil(() => !chip.activeSelf, 0.5f));
+        Assert.True(TestScene.RunUntil(() => !chip.activeSelf, 0.5f));
         Assert.Equal(new Vector3(-200f, -100f, 0f), chip.transform.localPosition);
         Assert.Equal(1, called);
         Assert.Empty(PlayerLoop.Exceptions);
@@ -61,14 +61,14 @@ public class TweenTests
     [Fact]
     public void RoomScreenTurnHighlightPlaysAndResets()
     {
-        Scene.Audio();
-        Scene.Server("me");
-        GameObject root = Scene.Root("RoomScreen");
+        TestScene.Audio();
+        TestScene.Server("me");
+        GameObject root = TestScene.Root("RoomScreen");
         RoomScreen room = root.AddComponent<RoomScreen>();
         room.roomBtns = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {
-            TweenScale pulse = Scene.Child<TweenScale>(root, "RoomBtn" + i);
+            TweenScale pulse = TestScene.Child<TweenScale>(root, "RoomBtn" + i);
             pulse.from = new Vector3(0.85f, 0.85f, 0.85f);
             pulse.duration = 0.5f;
             pulse.enabled = false;
@@ -80,11 +80,11 @@ public class TweenTests
         Assert.True(highlight.enabled);
         Assert.False(room.roomBtns[1].activeSelf);
         Assert.Equal("Table 1", room.roomBtns[0].transform.FindChild("PlayerRoomName_Label").GetComponent<UILabel>().text);
-        Assert.True(Scene.RunUntil(() => !highlight.enabled, 1f));
+        Assert.True(TestScene.RunUntil(() => !highlight.enabled, 1f));
         Assert.Equal(Vector3.one, room.roomBtns[0].transform.localScale);
 
         TeenPattiEvents.TriggerPlayerTurnNotifyEvent("c1", true);
-        Scene.Run(0.2f);
+        TestScene.Run(0.2f);
         Assert.InRange(room.roomBtns[0].transform.localScale.x, 0.86f, 0.99f);
         TeenPattiEvents.TriggerPlayerTurnNotifyEvent("c1", false);
         Assert.False(highlight.enabled);

@@ -4,7 +4,7 @@ using SimpleJson;
 using UnityEngine;
 
 /// <summary>The scene pieces that the engine and tween tests share, built in code as the game's scene held them.</summary>
-static class Scene
+static class TestScene
 {
     public const float Frame = 1f / 30f;
 
