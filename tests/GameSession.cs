@@ -12,7 +12,8 @@ using UnityEngine;
 /// </summary>
 public sealed class GameSession : IDisposable
 {
-    public const string Address = "127.0.0.42";
+    /// <summary>The server's loopback address: TEENPATTI_TEST_ADDRESS, else 127.0.0.42.</summary>
+    public static readonly string Address = Environment.GetEnvironmentVariable("TEENPATTI_TEST_ADDRESS") ?? "127.0.0.42";
 
     static Server server;
 
