@@ -109,6 +109,8 @@ public static class Scene
         screenManager.loadingPopText = Hidden(screenManager.gameObject, "LoadingText");
         BuildScreenContents();
 
+        BuildRooms(screenManager.gameObject);
+        BuildTableExtras(popUps.gameObject);
         root.SetActive(true);
         return root;
     }
@@ -170,6 +172,44 @@ public static class Scene
         Child(template, "Suit").AddComponent<SpriteRenderer>();
         Child(template, "Rank").AddComponent<SpriteRenderer>();
         cards.CardTemplate = template;
+    }
+
+    /// <summary>RoomScreen's three joined-table buttons, hidden, each with the pulse tween its turn alert plays.</summary>
+    static void BuildRooms(GameObject screens)
+    {
+        RoomScreen rooms = screens.transform.FindChild(ScreenEnum.RoomScreen.ToString()).GetComponent<RoomScreen>();
+        rooms.roomBtns = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            rooms.roomBtns[i] = Hidden(rooms.gameObject, (i + 1) + "_RoomBtn");
+            TweenScale pulse = rooms.roomBtns[i].AddComponent<TweenScale>();
+            pulse.from = new Vector3(0.85f, 0.85f, 0.85f);
+            pulse.to = Vector3.one;
+            pulse.enabled = false;
+        }
+    }
+
+    /// <summary>
+    /// The five coin deals of IAPDialog and IAPInGamePlay (their labels and the coins each adds,
+    /// as the inspector held them) and the number of messages ChatDialog keeps.
+    /// </summary>
+    static void BuildTableExtras(GameObject popUps)
+    {
+        long[] coins = { 10000, 25000, 75000, 200000, 500000 };
+        IAPDialog lobbyShop = popUps.transform.FindChild(PopUpType.IAPDialog.ToString()).GetComponent<IAPDialog>();
+        IAPInGamePlay tableShop = popUps.transform.FindChild(PopUpType.IAPInGamePlay.ToString()).GetComponent<IAPInGamePlay>();
+        lobbyShop.DealsLbl = new List<Labels>();
+        tableShop.DealsLbl = new List<IAPLabels>();
+        for (int i = 0; i < coins.Length; i++)
+        {
+            GameObject deal = Child(lobbyShop.gameObject, "BuySection_" + (i + 1));
+            lobbyShop.DealsLbl.Add(new Labels { priceLbl = Child(deal, "Price").AddComponent<UILabel>(),
+                newCoinAmtLbl = Child(deal, "Coins").AddComponent<UILabel>(), DiscountLbl = Child(deal, "Discount").AddComponent<UILabel>(), newCoinAmount = coins[i] });
+            deal = Child(tableShop.gameObject, "BuySection_" + (i + 1));
+            tableShop.DealsLbl.Add(new IAPLabels { priceLbl = Child(deal, "Price").AddComponent<UILabel>(),
+                newCoinAmtLbl = Child(deal, "Coins").AddComponent<UILabel>(), DiscountLbl = Child(deal, "Discount").AddComponent<UILabel>(), newCoinAmount = coins[i] });
+        }
+        popUps.transform.FindChild(PopUpType.ChatDialog.ToString()).GetComponent<ChatDialog>().chatCount = 20;
     }
 
     static void BuildDialogContents()
