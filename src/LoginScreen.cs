@@ -63,6 +63,10 @@ public class LoginScreen : AbstractScreen
         TeenPattiEvents.UpdatePlayerName += UpdatePlayerName;
         TeenPattiEvents.profilePiChangeEvent += ProfilePicChanged;
         TeenPattiEvents.OnCalledDailyHourlyBonus += OnCalledDailyHourlyBonus;
+        TeenPattiEvents.OnMultipleLogin += OnMultipleLogin;
+        TeenPattiEvents.OnCasinoClosed += OnCasinoClosed;
+        TeenPattiEvents.OnMaintenanceToStart += OnMaintenanceToStart;
+        TeenPattiEvents.OnKickPlayer += HandleOnKickPlayer;
         // Fired once straight after ProfilePicChanged is subscribed, so the avatar sprite is set
         // from the stored avatar id on show.
         TeenPattiEvents.TriggerOnProfilePiChanged(ProfileData.playerId, PlayerLocalData.AvtarId);
@@ -272,6 +276,10 @@ public class LoginScreen : AbstractScreen
         TeenPattiEvents.UpdatePlayerName -= UpdatePlayerName;
         TeenPattiEvents.profilePiChangeEvent -= ProfilePicChanged;
         TeenPattiEvents.OnCalledDailyHourlyBonus -= OnCalledDailyHourlyBonus;
+        TeenPattiEvents.OnMultipleLogin -= OnMultipleLogin;
+        TeenPattiEvents.OnCasinoClosed -= OnCasinoClosed;
+        TeenPattiEvents.OnMaintenanceToStart -= OnMaintenanceToStart;
+        TeenPattiEvents.OnKickPlayer -= HandleOnKickPlayer;
     }
     #region Overridden methods
     public override void OnButtonClickEvent(GameObject param)

@@ -127,22 +127,23 @@ public class MultipleLoginDialog : PopUpBase
   }
 
   /// <summary>
-  /// Sends the answer without waiting for the reply; on allow, this client disconnects and returns
-  /// to login.
+  /// Returns to login without waiting for the reply; on allow, this client disconnects once the
+  /// answer has been acknowledged, since a request is only sent on the next frame.
   /// </summary>
   void IsLoginAllowed(bool status)
   {
     TeenPattiFactory.api.Request("connector.entryHandler.allowLogin", Callback =>
     {
-
+      if (status)
+      {
+        API.Disconnect();
+      }
     }
     , JsonFactory.AllowLogin(ProfileData.playerId, status), true);
 
     PopUpManager.HideOverlayedPopUp(PopUpType.MultipleLogin, true);
     if (status)
     {
-      API.Disconnect();
-
       PopUpManager.HideAllPopUps();
       ScreenManager.ShowScreen(ScreenEnum.LoginScreen);
     }
