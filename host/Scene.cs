@@ -93,6 +93,7 @@ public static class Scene
         popUps.loadingPopCircle = Hidden(popUps.gameObject, "LoadingCircle");
         popUps.loadingPopText = Hidden(popUps.gameObject, "LoadingText");
         BuildDialogContents();
+        BuildNoticeDialogs(popUps.gameObject);
 
         ScreenManager screenManager = Add<ScreenManager>(root, "Screens");
         List<ScreenData> screenList = new List<ScreenData>();
@@ -108,6 +109,7 @@ public static class Scene
         screenManager.loadingPopCircle = Hidden(screenManager.gameObject, "LoadingCircle");
         screenManager.loadingPopText = Hidden(screenManager.gameObject, "LoadingText");
         BuildScreenContents();
+        BuildNoticeTable(screenManager.gameObject);
 
         root.SetActive(true);
         return root;
@@ -170,6 +172,63 @@ public static class Scene
         Child(template, "Suit").AddComponent<SpriteRenderer>();
         Child(template, "Rank").AddComponent<SpriteRenderer>();
         cards.CardTemplate = template;
+    }
+
+    /// <summary>
+    /// The notice dialogs' message label is the Container/ContentLabel that SetLabel and the update
+    /// notice write, so a message and a later SetLabel show in one label.
+    /// </summary>
+    static void BuildNoticeDialogs(GameObject popUps)
+    {
+        TopupMsgDialogue topUp = popUps.transform.FindChild(PopUpType.TopUpMsgDialogue.ToString()).GetComponent<TopupMsgDialogue>();
+        topUp.msg = topUp.transform.FindChild("Container").FindChild("ContentLabel").GetComponent<UILabel>();
+        MultipleLoginDialog notice = popUps.transform.FindChild(PopUpType.MultipleLogin.ToString()).GetComponent<MultipleLoginDialog>();
+        notice.contentLbl = notice.transform.FindChild("Container").FindChild("ContentLabel").GetComponent<UILabel>();
+    }
+
+    /// <summary>
+    /// What the server notices and the reconnect need to reach a seat, where no other set-up made
+    /// it: RoomScreen's three joined-table buttons (hidden), GamePlayScreen's five seats and the
+    /// player's own view (a seat's number follows its name), and the table's loading overlay,
+    /// hidden, with its LoadingTimerPopup.
+    /// </summary>
+    static void BuildNoticeTable(GameObject screens)
+    {
+        RoomScreen rooms = screens.transform.FindChild(ScreenEnum.RoomScreen.ToString()).GetComponent<RoomScreen>();
+        if (rooms.roomBtns == null)
+        {
+            rooms.roomBtns = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                rooms.roomBtns[i] = Hidden(rooms.gameObject, (i + 1) + "_RoomBtn");
+                rooms.roomBtns[i].AddComponent<TweenScale>().enabled = false;
+            }
+        }
+        GamePlayScreen game = screens.transform.FindChild(ScreenEnum.GamePlayScreen.ToString()).GetComponent<GamePlayScreen>();
+        if (game.playerViews == null)
+        {
+            game.playerViews = new PlayerView[5];
+            for (int i = 0; i < 5; i++)
+            {
+                game.playerViews[i] = Seat(game.gameObject, "Seat_" + i);
+            }
+            game.myPlayer = Seat(game.gameObject, "Seat_3_Mine");
+        }
+        game.loadingGO.SetActive(false);
+        LoadingTimerPopup timer;
+        if (!game.loadingGO.TryGetComponent(out timer))
+        {
+            game.loadingGO.AddComponent<LoadingTimerPopup>();
+        }
+    }
+
+    static PlayerView Seat(GameObject parent, string name)
+    {
+        GameObject seat = Child(parent, name);
+        PlayerView view = seat.AddComponent<PlayerView>();
+        view.sitHere = Child(seat, "SitHere_Container");
+        view.showCards = new[] { Child(seat, "Card_0"), Child(seat, "Card_1"), Child(seat, "Card_2") };
+        return view;
     }
 
     static void BuildDialogContents()
