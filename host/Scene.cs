@@ -93,6 +93,9 @@ public static class Scene
         popUps.loadingPopCircle = Hidden(popUps.gameObject, "LoadingCircle");
         popUps.loadingPopText = Hidden(popUps.gameObject, "LoadingText");
         BuildDialogContents();
+        BuildAvatars(popUps.gameObject);
+        BuildRedeem(popUps.gameObject);
+        BuildShop(popUps.gameObject);
 
         ScreenManager screenManager = Add<ScreenManager>(root, "Screens");
         List<ScreenData> screenList = new List<ScreenData>();
@@ -170,6 +173,50 @@ public static class Scene
         Child(template, "Suit").AddComponent<SpriteRenderer>();
         Child(template, "Rank").AddComponent<SpriteRenderer>();
         cards.CardTemplate = template;
+    }
+
+    /// <summary>AvatarDialog's fourteen avatars, tagged "Avatar" in order, each with its Frame.</summary>
+    static void BuildAvatars(GameObject popUps)
+    {
+        GameObject dialog = popUps.transform.FindChild(PopUpType.AvatarDialog.ToString()).gameObject;
+        for (int i = 1; i <= 14; i++)
+        {
+            GameObject avatar = Child(dialog, "Avatar_" + i);
+            avatar.tag = "Avatar";
+            Child(avatar, "Frame");
+        }
+    }
+
+    /// <summary>
+    /// RedeemDialog's amount input sits on its label (the code reads one through the other) and calls
+    /// LabelSliderConnector; its slider calls ChangeValueSlider.
+    /// </summary>
+    static void BuildRedeem(GameObject popUps)
+    {
+        RedeemDialog redeem = popUps.transform.FindChild(PopUpType.RedeemDialog.ToString()).GetComponent<RedeemDialog>();
+        UnityEngine.Object.DestroyImmediate(redeem.updatedcointextValue.gameObject);
+        redeem.updatedcointextValue = redeem.updatedcointext.gameObject.AddComponent<UIInput>();
+        redeem.updatedcointextValue.onChange.Add(new EventDelegate(redeem.LabelSliderConnector));
+        redeem.slider.onChange.Add(new EventDelegate(redeem.ChangeValueSlider));
+    }
+
+    /// <summary>IAPDialog's five packs (DealsLbl), each a BuySection with its price, coin and discount labels.</summary>
+    static void BuildShop(GameObject popUps)
+    {
+        IAPDialog shop = popUps.transform.FindChild(PopUpType.IAPDialog.ToString()).GetComponent<IAPDialog>();
+        shop.DealsLbl = new List<Labels>();
+        long[] coins = { 10000, 25000, 75000, 200000, 500000 };
+        for (int i = 0; i < coins.Length; i++)
+        {
+            GameObject section = Child(shop.gameObject, "BuySection_" + (i + 1));
+            shop.DealsLbl.Add(new Labels
+            {
+                priceLbl = Child(section, "Price").AddComponent<UILabel>(),
+                newCoinAmtLbl = Child(section, "Coins").AddComponent<UILabel>(),
+                DiscountLbl = Child(section, "Discount").AddComponent<UILabel>(),
+                newCoinAmount = coins[i],
+            });
+        }
     }
 
     static void BuildDialogContents()

@@ -120,7 +120,7 @@ public class PNS : MonoBehaviour {
 	{
 		Debug.Log("JSONDict: " + jsonDict);
 		
-		JSONObject jsonObject = new JSONObject(jsonDict.ToString(),-2,false,false);
+		JSONObject jsonObject = new JSONObject(SimpleJson.SimpleJson.SerializeObject(jsonDict),-2,false,false);
 		
 		Debug.Log("Orig json "+jsonObject.ToString());
 		

@@ -47,7 +47,7 @@ public class ResetPasswordDialog : PopUpBase
   void ResetPassword()
   {
     // Checks the old password on the client against the stored value before sending anything.
-    if (ProfileData.Password != oldPasswordLabel.value)
+    if (PlayerLocalData.PlayerPassword != oldPasswordLabel.value)
     {
       statusLabel.gameObject.SetActive(true);
       statusLabel.text = "Current Password is incorrect";

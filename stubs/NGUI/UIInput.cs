@@ -1,5 +1,5 @@
-// Stand-in for NGUI's UIInput: a text value, cut to characterLimit when that is above 0, that runs onChange
-// when it changes.
+// Stand-in for NGUI's UIInput: a text value, cut to characterLimit when that is above 0, shown by its
+// label (as NGUI's, the first UILabel on its object or below) and running onChange when it changes.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -26,6 +26,11 @@ public class UIInput : MonoBehaviour
                 return;
             }
             text = v;
+            UILabel[] labels = GetComponentsInChildren<UILabel>();
+            if (labels.Length > 0)
+            {
+                labels[0].text = v;
+            }
             UIInput previous = current;
             current = this;
             try
