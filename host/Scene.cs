@@ -200,7 +200,7 @@ public static class Scene
         redeem.slider.onChange.Add(new EventDelegate(redeem.ChangeValueSlider));
     }
 
-    /// <summary>IAPDialog's five packs (DealsLbl), each a BuySection with its price, coin and discount labels.</summary>
+    /// <summary>IAPDialog's five packs (DealsLbl), each a BuySection with its price and coin labels.</summary>
     static void BuildShop(GameObject popUps)
     {
         IAPDialog shop = popUps.transform.FindChild(PopUpType.IAPDialog.ToString()).GetComponent<IAPDialog>();
@@ -213,7 +213,6 @@ public static class Scene
             {
                 priceLbl = Child(section, "Price").AddComponent<UILabel>(),
                 newCoinAmtLbl = Child(section, "Coins").AddComponent<UILabel>(),
-                DiscountLbl = Child(section, "Discount").AddComponent<UILabel>(),
                 newCoinAmount = coins[i],
             });
         }
