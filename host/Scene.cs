@@ -93,6 +93,10 @@ public static class Scene
         popUps.loadingPopCircle = Hidden(popUps.gameObject, "LoadingCircle");
         popUps.loadingPopText = Hidden(popUps.gameObject, "LoadingText");
         BuildDialogContents();
+        BuildNoticeDialogs(popUps.gameObject);
+        BuildAvatars(popUps.gameObject);
+        BuildRedeem(popUps.gameObject);
+        BuildShop(popUps.gameObject);
 
         ScreenManager screenManager = Add<ScreenManager>(root, "Screens");
         List<ScreenData> screenList = new List<ScreenData>();
@@ -108,9 +112,10 @@ public static class Scene
         screenManager.loadingPopCircle = Hidden(screenManager.gameObject, "LoadingCircle");
         screenManager.loadingPopText = Hidden(screenManager.gameObject, "LoadingText");
         BuildScreenContents();
-
         BuildRooms(screenManager.gameObject);
         BuildTableExtras(popUps.gameObject);
+        BuildNoticeTable(screenManager.gameObject);
+
         root.SetActive(true);
         return root;
     }
@@ -174,6 +179,106 @@ public static class Scene
         cards.CardTemplate = template;
     }
 
+    /// <summary>
+    /// The notice dialogs' message label is the Container/ContentLabel that SetLabel and the update
+    /// notice write, so a message and a later SetLabel show in one label.
+    /// </summary>
+    static void BuildNoticeDialogs(GameObject popUps)
+    {
+        TopupMsgDialogue topUp = popUps.transform.FindChild(PopUpType.TopUpMsgDialogue.ToString()).GetComponent<TopupMsgDialogue>();
+        topUp.msg = topUp.transform.FindChild("Container").FindChild("ContentLabel").GetComponent<UILabel>();
+        MultipleLoginDialog notice = popUps.transform.FindChild(PopUpType.MultipleLogin.ToString()).GetComponent<MultipleLoginDialog>();
+        notice.contentLbl = notice.transform.FindChild("Container").FindChild("ContentLabel").GetComponent<UILabel>();
+    }
+
+    /// <summary>
+    /// What the server notices and the reconnect need to reach a seat, where no other set-up made
+    /// it: RoomScreen's three joined-table buttons (hidden), GamePlayScreen's five seats and the
+    /// player's own view (a seat's number follows its name), and the table's loading overlay,
+    /// hidden, with its LoadingTimerPopup.
+    /// </summary>
+    static void BuildNoticeTable(GameObject screens)
+    {
+        RoomScreen rooms = screens.transform.FindChild(ScreenEnum.RoomScreen.ToString()).GetComponent<RoomScreen>();
+        if (rooms.roomBtns == null)
+        {
+            rooms.roomBtns = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                rooms.roomBtns[i] = Hidden(rooms.gameObject, (i + 1) + "_RoomBtn");
+                rooms.roomBtns[i].AddComponent<TweenScale>().enabled = false;
+            }
+        }
+        GamePlayScreen game = screens.transform.FindChild(ScreenEnum.GamePlayScreen.ToString()).GetComponent<GamePlayScreen>();
+        if (game.playerViews == null)
+        {
+            game.playerViews = new PlayerView[5];
+            for (int i = 0; i < 5; i++)
+            {
+                game.playerViews[i] = Seat(game.gameObject, "Seat_" + i);
+            }
+            game.myPlayer = Seat(game.gameObject, "Seat_3_Mine");
+        }
+        game.loadingGO.SetActive(false);
+        LoadingTimerPopup timer;
+        if (!game.loadingGO.TryGetComponent(out timer))
+        {
+            game.loadingGO.AddComponent<LoadingTimerPopup>();
+        }
+    }
+
+    static PlayerView Seat(GameObject parent, string name)
+    {
+        GameObject seat = Child(parent, name);
+        PlayerView view = seat.AddComponent<PlayerView>();
+        view.sitHere = Child(seat, "SitHere_Container");
+        view.showCards = new[] { Child(seat, "Card_0"), Child(seat, "Card_1"), Child(seat, "Card_2") };
+        return view;
+    }
+
+    /// <summary>AvatarDialog's fourteen avatars, tagged "Avatar" in order, each with its Frame.</summary>
+    static void BuildAvatars(GameObject popUps)
+    {
+        GameObject dialog = popUps.transform.FindChild(PopUpType.AvatarDialog.ToString()).gameObject;
+        for (int i = 1; i <= 14; i++)
+        {
+            GameObject avatar = Child(dialog, "Avatar_" + i);
+            avatar.tag = "Avatar";
+            Child(avatar, "Frame");
+        }
+    }
+
+    /// <summary>
+    /// RedeemDialog's amount input sits on its label (the code reads one through the other) and calls
+    /// LabelSliderConnector; its slider calls ChangeValueSlider.
+    /// </summary>
+    static void BuildRedeem(GameObject popUps)
+    {
+        RedeemDialog redeem = popUps.transform.FindChild(PopUpType.RedeemDialog.ToString()).GetComponent<RedeemDialog>();
+        UnityEngine.Object.DestroyImmediate(redeem.updatedcointextValue.gameObject);
+        redeem.updatedcointextValue = redeem.updatedcointext.gameObject.AddComponent<UIInput>();
+        redeem.updatedcointextValue.onChange.Add(new EventDelegate(redeem.LabelSliderConnector));
+        redeem.slider.onChange.Add(new EventDelegate(redeem.ChangeValueSlider));
+    }
+
+    /// <summary>IAPDialog's five packs (DealsLbl), each a BuySection with its price and coin labels.</summary>
+    static void BuildShop(GameObject popUps)
+    {
+        IAPDialog shop = popUps.transform.FindChild(PopUpType.IAPDialog.ToString()).GetComponent<IAPDialog>();
+        shop.DealsLbl = new List<Labels>();
+        long[] coins = { 10000, 25000, 75000, 200000, 500000 };
+        for (int i = 0; i < coins.Length; i++)
+        {
+            GameObject section = Child(shop.gameObject, "BuySection_" + (i + 1));
+            shop.DealsLbl.Add(new Labels
+            {
+                priceLbl = Child(section, "Price").AddComponent<UILabel>(),
+                newCoinAmtLbl = Child(section, "Coins").AddComponent<UILabel>(),
+                newCoinAmount = coins[i],
+            });
+        }
+    }
+
     /// <summary>RoomScreen's three joined-table buttons, hidden, each with the pulse tween its turn alert plays.</summary>
     static void BuildRooms(GameObject screens)
     {
@@ -190,24 +295,23 @@ public static class Scene
     }
 
     /// <summary>
-    /// The five coin deals of IAPDialog and IAPInGamePlay (their labels and the coins each adds,
-    /// as the inspector held them) and the number of messages ChatDialog keeps.
+    /// IAPInGamePlay's five packs (DealsLbl, as IAPDialog's) and the number of messages ChatDialog
+    /// keeps.
     /// </summary>
     static void BuildTableExtras(GameObject popUps)
     {
+        IAPInGamePlay shop = popUps.transform.FindChild(PopUpType.IAPInGamePlay.ToString()).GetComponent<IAPInGamePlay>();
+        shop.DealsLbl = new List<IAPLabels>();
         long[] coins = { 10000, 25000, 75000, 200000, 500000 };
-        IAPDialog lobbyShop = popUps.transform.FindChild(PopUpType.IAPDialog.ToString()).GetComponent<IAPDialog>();
-        IAPInGamePlay tableShop = popUps.transform.FindChild(PopUpType.IAPInGamePlay.ToString()).GetComponent<IAPInGamePlay>();
-        lobbyShop.DealsLbl = new List<Labels>();
-        tableShop.DealsLbl = new List<IAPLabels>();
         for (int i = 0; i < coins.Length; i++)
         {
-            GameObject deal = Child(lobbyShop.gameObject, "BuySection_" + (i + 1));
-            lobbyShop.DealsLbl.Add(new Labels { priceLbl = Child(deal, "Price").AddComponent<UILabel>(),
-                newCoinAmtLbl = Child(deal, "Coins").AddComponent<UILabel>(), DiscountLbl = Child(deal, "Discount").AddComponent<UILabel>(), newCoinAmount = coins[i] });
-            deal = Child(tableShop.gameObject, "BuySection_" + (i + 1));
-            tableShop.DealsLbl.Add(new IAPLabels { priceLbl = Child(deal, "Price").AddComponent<UILabel>(),
-                newCoinAmtLbl = Child(deal, "Coins").AddComponent<UILabel>(), DiscountLbl = Child(deal, "Discount").AddComponent<UILabel>(), newCoinAmount = coins[i] });
+            GameObject section = Child(shop.gameObject, "BuySection_" + (i + 1));
+            shop.DealsLbl.Add(new IAPLabels
+            {
+                priceLbl = Child(section, "Price").AddComponent<UILabel>(),
+                newCoinAmtLbl = Child(section, "Coins").AddComponent<UILabel>(),
+                newCoinAmount = coins[i],
+            });
         }
         popUps.transform.FindChild(PopUpType.ChatDialog.ToString()).GetComponent<ChatDialog>().chatCount = 20;
     }
