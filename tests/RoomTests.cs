@@ -41,20 +41,49 @@ internal static class Tables
         game.Until(() => TeenPattiFactory.game.mySittedPlayer != null);
     }
 
-    /// <summary>Leaves the table, so that the next test finds its seat free.</summary>
-    public static void Leave(GameSession game)
+    /// <summary>On dispose (the test passed or not) leaves the table, so that later tests find the seat free.</summary>
+    public static System.IDisposable Leaving(GameSession game)
     {
-        if (TeenPattiFactory.GameDataMap.Count > 0)
+        return new Leave(game);
+    }
+
+    sealed class Leave : System.IDisposable
+    {
+        readonly GameSession game;
+
+        public Leave(GameSession game)
         {
-            TeenPattiFactory.game.LeaveRequest();
-            game.Until(() => TeenPattiFactory.GameDataMap.Count == 0);
+            this.game = game;
+        }
+
+        public void Dispose()
+        {
+            if (TeenPattiFactory.GameDataMap.Count > 0 && TeenPattiFactory.game.mySittedPlayer != null)
+            {
+                TeenPattiFactory.game.LeaveRequest();
+                game.Until(() => TeenPattiFactory.GameDataMap.Count == 0, 5, false);
+            }
         }
     }
 }
 
 /// <summary>RoomScreen, MultipleTableDialogue and TableScreen, as the host runs them against the server stand-in.</summary>
-public class RoomTests
+public class RoomTests : System.IDisposable
 {
+    readonly int turnSeconds;
+
+    /// <summary>Short turns, so that a hand waiting on a player of another test who left goes on soon.</summary>
+    public RoomTests()
+    {
+        turnSeconds = GameSession.Server.TurnSeconds;
+        GameSession.Server.TurnSeconds = 4;
+    }
+
+    public void Dispose()
+    {
+        GameSession.Server.TurnSeconds = turnSeconds;
+    }
+
     [Fact]
     public void RoomListShowsEveryRoomAndItsButtonsOpenTheirDialogs()
     {
@@ -63,7 +92,7 @@ public class RoomTests
             Assert.Equal("Bronze", GameSession.Text("roomPrefabsData(Clone)/Room_Name"));
             Assert.Equal(" ₹100", GameSession.Text("roomPrefabsData(Clone)/Boot_Amount_Label#2"));
             Assert.Equal("100000/10000000", GameSession.Text("roomPrefabsData(Clone)/Buy-In_Amount_Label#3"));
-            Assert.Equal("2", GameSession.Text("roomPrefabsData(Clone)/OnlinePlayerCount_Label"));
+            Assert.Equal(GameSession.Server.Tables.First(t => t.Id == "channel-bronze-1").SeatedCount.ToString(), GameSession.Text("roomPrefabsData(Clone)/OnlinePlayerCount_Label"));
             Assert.DoesNotContain(GameSession.Find("RoomScreen").GetComponent<RoomScreen>().roomBtns, b => b.activeSelf);
             game.Click("Profile_Button");
             game.Until(() => GameSession.Text("ProfileDialog/PlayerNameLabel") == "Ravi");
@@ -111,6 +140,7 @@ public class RoomTests
     public void BackInTheRoomsTheJoinedTableShowsPulsesOnTheTurnAndOpens()
     {
         using (GameSession game = Tables.InRooms())
+        using (Tables.Leaving(game))
         {
             Tables.Join(game);
             Tables.Sit(game);
@@ -122,12 +152,11 @@ public class RoomTests
             Assert.Equal("100/100000", GameSession.Text("1_RoomBtn/BuyIn_Label"));
             Assert.Null(GameSession.Find("2_RoomBtn"));
             TweenScale pulse = GameSession.Find("1_RoomBtn").GetComponent<TweenScale>();
-            game.Until(() => pulse.enabled, 20);
+            game.Until(() => pulse.enabled, 30);
             game.Click("1_RoomBtn");
             game.Until(() => ScreenManager.currentScreen == ScreenEnum.GamePlayScreen);
             Assert.Equal("channel-bronze-1", TeenPattiFactory.currentChannelID);
             Assert.NotNull(TeenPattiFactory.game.mySittedPlayer);
-            Tables.Leave(game);
         }
     }
 
@@ -135,6 +164,7 @@ public class RoomTests
     public void JoinRefusedWhileSeatedElsewhereRejoinsThatTableAndOkOpensIt()
     {
         using (GameSession game = Tables.InRooms())
+        using (Tables.Leaving(game))
         {
             Tables.Join(game);
             Tables.Sit(game);
@@ -151,7 +181,6 @@ public class RoomTests
             game.Until(() => ScreenManager.currentScreen == ScreenEnum.GamePlayScreen);
             Assert.Equal(new[] { "channel-bronze-1" }, TeenPattiFactory.GameDataMap.Keys.ToArray());
             Assert.NotNull(TeenPattiFactory.game.mySittedPlayer);
-            Tables.Leave(game);
         }
     }
 
