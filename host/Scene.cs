@@ -108,6 +108,7 @@ public static class Scene
         screenManager.loadingPopCircle = Hidden(screenManager.gameObject, "LoadingCircle");
         screenManager.loadingPopText = Hidden(screenManager.gameObject, "LoadingText");
         BuildScreenContents();
+        BuildTable((GamePlayScreen)screenList.Find(screen => screen.screenEnum == ScreenEnum.GamePlayScreen).ascreen);
 
         root.SetActive(true);
         return root;
@@ -178,5 +179,134 @@ public static class Scene
 
     static void BuildScreenContents()
     {
+    }
+
+    /// <summary>
+    /// The table: five seats Seat_0..Seat_4 (the seat number after the underscore is what
+    /// OnSit_Request sends) and the player's own centre seat, the move bar, the pot, the notices
+    /// (hidden), the payout and dealt-card templates, and the card deal animation.
+    /// </summary>
+    static void BuildTable(GamePlayScreen table)
+    {
+        GameObject go = table.gameObject;
+        table.startGameTimer = 3;
+        table.countdownDelay = 0.8f;
+        table.playerViews = new PlayerView[5];
+        for (int i = 0; i < table.playerViews.Length; i++)
+        {
+            table.playerViews[i] = BuildSeat(go, "Seat_" + i, false);
+        }
+        table.myPlayer = BuildSeat(go, "MyPlayer", true);
+        table.myPlayer.gameObject.SetActive(false);
+
+        Place(table.CentreContainer, go, "CentreContainer", false);
+        Child(table.CentreContainer, "UserAmount_Label").AddComponent<UILabel>().gameObject.AddComponent<UILabelNumberTween>();
+        Child(table.CentreContainer, "UserName_Label").AddComponent<UILabel>();
+        GameObject bar = Place(table.ChaalUI, go, "ChaalUI", true);
+        bar.transform.localPosition = new Vector3(0f, -138f, 0f);
+        Place(table.chaalButton, bar, "ChaalButton", true);
+        Place(table.showButtonActive, bar, "ShowButtonActive", true);
+        Place(table.showButtonDeactive, bar, "DeactiveShowButton", true);
+        foreach (string button in new[] { "BlindButton", "PackButton", "SideShowButton", "DeActiveSideShowButton", "ALLIN" })
+        {
+            Child(bar, button);
+        }
+        foreach (GameObject step in new[] { Place(table.plusButton, bar, "PlusButton", true), Place(table.minusButton, bar, "MinusButton", true) })
+        {
+            step.AddComponent<BoxCollider>();
+            Child(step, "Background").AddComponent<UISprite>();
+        }
+        Place(table.betAmount.gameObject, bar, "BetAmount", true);
+        Place(table.seeBtnLoadingImg, go, "SeeLoading", false);
+        Child(Place(table.notificationUI, go, "Notification", false), "Text_Label").AddComponent<UILabel>();
+        Child(Place(table.tipNotificationUI, go, "TipNotification", false), "Label").AddComponent<UILabel>();
+        Child(Place(table.nextRoundNotice, go, "NextRoundNotice", false), "Label").AddComponent<UILabel>();
+        Child(Place(table.userWinLable, go, "UserWinLabel", false), "Label").AddComponent<UILabel>();
+        BuildPot(Place(table.potContainer, go, "PotContainer", false));
+        BuildPot(Place(table.potContainerSecond, go, "PotContainerSecond", false));
+        Place(table.loadingGO, go, "Loading", false);
+        Place(table.tipBtn, go, "TipBtn", false);
+        GameObject tip = Place(table.tipUI, go, "TipUI", false);
+        tip.AddComponent<TweenPosition>();
+        tip.AddComponent<TweenAlpha>();
+        Child(tip, "Label").AddComponent<UILabel>();
+        Place(table.chatButton, go, "ChatButton", false);
+        Place(table.sitOutBtn, go, "SitOut_Btn", false);
+        Place(table.resumeGameBtn, go, "ResumeGame_Btn", false);
+        Place(table.topUpButton, go, "TopUP_Btn", true);
+
+        GameObject prefabs = Hidden(go, "Prefabs");
+        GameObject payout = Place(table.tempPotContainerPrefab, prefabs, "PotContainerAnim", true);
+        payout.tag = "PotContainerAnim";
+        payout.AddComponent<TweenAlpha>();
+        payout.AddComponent<TranslateGO>();
+        Child(payout, "Label").AddComponent<UILabel>();
+        CardDistributionAnim deal = Add<CardDistributionAnim>(go, "CardDistribution");
+        Place(deal.initalCardPosition.gameObject, deal.gameObject, "InitialCardPosition", true);
+        Place(deal.cards, prefabs, "Card", true).AddComponent<TweenPosition>().duration = 0.2f;
+    }
+
+    /// <summary>A seat as OnSit_Request, CardDistributionAnim and PlayerView index it.</summary>
+    static PlayerView BuildSeat(GameObject table, string name, bool own)
+    {
+        GameObject seat = Child(table, name);
+        PlayerView view = seat.AddComponent<PlayerView>();
+        Place(view.sitHere, seat, "SitHere_Container", true).AddComponent<BoxCollider>();
+        Child(view.sitHere, "Label").AddComponent<UILabel>();
+        Place(view.arrowOfSitHere, view.sitHere, "Arrow", true);
+        GameObject container = Place(view.playerContainer, seat, "PlayerContainer", true);
+        GameObject player = Child(container, "Player");
+        Place(view.playerPic.gameObject, player, "Avatar", true);
+        Place(view.playerName.gameObject, player, "Name", true);
+        Place(view.playerChipAmount.gameObject, player, "ChipAmount", true);
+        Hidden(container, "Win");
+        Hidden(container, "WinOther");
+        GameObject cards = Child(container, "Card_Container");
+        GameObject backs = Place(view.BackCardsUI, own ? Child(cards, "CardPanel") : cards, "CardBack", false);
+        GameObject open = Place(view.showOpenCardsUI, cards, "OpenCards", false);
+        view.showCards = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            Hidden(backs, "Card_" + (i + 1));
+            view.showCards[i] = Child(open, "Card_" + (i + 1));
+            foreach (string part in new[] { "smallSuitImg", "LargeSuitImg", "Number" })
+            {
+                Child(view.showCards[i], part).AddComponent<UISprite>();
+            }
+        }
+        Place(view.timer, container, "Timer", false).AddComponent<UISprite>();
+        Child(Place(view.waitingUI, container, "Waiting", false), "Label").AddComponent<UILabel>();
+        Child(Place(view.playStateUI, container, "PlayState", false), "Label").AddComponent<UILabel>();
+        Child(Place(view.playerLastChaalUI, container, "LastChaal", false), "PlayerAmount_Label").AddComponent<UILabel>();
+        Child(Place(view.opponetWinLable, container, "WinLabel", false), "Label").AddComponent<UILabel>();
+        Child(Place(view.chatPopUP, container, "ChatPopUp", false), "Text_Label").AddComponent<UILabel>();
+        Place(view.DealerUI, container, "Dealer", false);
+        Place(view.sideShowAnim, container, "SideShowAnim", false);
+        Place(view.seeButton, container, "SeeButton", false).AddComponent<BoxCollider>();
+        Place(view.packTarget, seat, "PackTarget", true);
+        GameObject boot = Place(view.bootAmountUI, seat, "BootAmount", false);
+        boot.AddComponent<TweenPosition>();
+        boot.AddComponent<TweenAlpha>();
+        Child(boot, "Label").AddComponent<UILabel>();
+        return view;
+    }
+
+    /// <summary>A pot with its amount and the mini pot that carries the deducted cut.</summary>
+    static void BuildPot(GameObject pot)
+    {
+        Child(pot, "PotAmount_Label").AddComponent<UILabel>().gameObject.AddComponent<UILabelNumberTween>();
+        GameObject mini = Hidden(pot, "MiniPotContainer");
+        mini.AddComponent<TweenAlpha>();
+        mini.AddComponent<TranslateGO>();
+        Child(mini, "PotAmount_Label").AddComponent<UILabel>();
+    }
+
+    /// <summary>Names a blank object filled in for a serialized field and puts it where the scene held it.</summary>
+    static GameObject Place(GameObject go, GameObject parent, string name, bool active)
+    {
+        go.name = name;
+        go.transform.parent = parent.transform;
+        go.SetActive(active);
+        return go;
     }
 }
