@@ -23,7 +23,7 @@ public sealed class GameSession : IDisposable
         {
             if (server == null)
             {
-                server = new Server(3001, 3014, 3010) { Address = Address, StartSeconds = 1, DealSeconds = 1, MoveSeconds = 0.3, NextHandSeconds = 2 };
+                server = new Server(3001, 3014, 3010) { Address = Address, StartSeconds = 1, DealSeconds = 1, MoveSeconds = 0.3, NextHandSeconds = 2, SeatGraceSeconds = 3 };
                 server.Start();
             }
             return server;

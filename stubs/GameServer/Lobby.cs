@@ -281,7 +281,7 @@ namespace GameServerStandIn
                 "channelId", seated == null ? "" : seated.Id);
         }
 
-        /// <summary>A player's connection closed: the seat stays, marked disconnected.</summary>
+        /// <summary>A player's connection closed: the seat stays, marked disconnected, for SeatGraceSeconds.</summary>
         void PlayerGone(Account a)
         {
             foreach (Table t in tables)
@@ -290,6 +290,7 @@ namespace GameServerStandIn
                 if (s != null)
                 {
                     s.Disconnected = true;
+                    s.GoneAt = DateTime.UtcNow;
                     Broadcast(t, "disconnected", O("channelId", t.Id, "playerId", a.Token, "playerName", a.Name));
                 }
             }

@@ -2,6 +2,7 @@
 // part, the standard-input commands and the JSON helpers. Everything listens on a loopback address only (127.0.0.1 by default).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -45,6 +46,8 @@ namespace GameServerStandIn
         public double MoveSeconds { get; set; }
         public double NextHandSeconds { get; set; }
         public int TurnSeconds { get; set; }
+        /// <summary>How long a disconnected player's seat waits for a reconnect before it is freed.</summary>
+        public double SeatGraceSeconds { get; set; }
         public Random Rng { get; set; }
 
         readonly object gate = new object();
@@ -67,6 +70,7 @@ namespace GameServerStandIn
             MoveSeconds = 1.5;
             NextHandSeconds = 6;
             TurnSeconds = 20;
+            SeatGraceSeconds = 30;
             Rng = new Random();
             CreateRooms();
         }
@@ -386,6 +390,11 @@ namespace GameServerStandIn
                 {
                     foreach (Table t in tables)
                     {
+                        foreach (Seat s in t.Seated.Where(s => s.Disconnected && (DateTime.UtcNow - s.GoneAt).TotalSeconds > SeatGraceSeconds).ToList())
+                        {
+                            Say(s.Name + " did not come back: seat " + s.Index + " of " + t.Name + " is freed");
+                            Leave(accounts[s.Id], t, false, false);
+                        }
                         if (t.Due != null && DateTime.UtcNow >= t.DueAt)
                         {
                             Action step = t.Due;

@@ -61,6 +61,7 @@ namespace GameServerStandIn
         public int Blinds;
         public bool OnBreak;
         public bool Disconnected;
+        public DateTime GoneAt;
         public bool TriedSideShow;
         public List<Card> Cards = new List<Card>();
 
