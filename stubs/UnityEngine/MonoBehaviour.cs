@@ -50,7 +50,8 @@ namespace UnityEngine
                 Debug.LogError("StartCoroutine: the routine is null.");
                 return null;
             }
-            return PlayerLoop.StartCoroutine(this, routine, Coroutine.NameOf(routine));
+            // As in Unity, only a coroutine started by its name can be stopped by its name.
+            return PlayerLoop.StartCoroutine(this, routine, null);
         }
 
         public Coroutine StartCoroutine(string methodName)

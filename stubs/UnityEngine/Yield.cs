@@ -39,13 +39,5 @@ namespace UnityEngine
         {
             return Stack.Contains(routine);
         }
-
-        // The method an iterator came from: the compiler names its class "<Method>d__N".
-        internal static string NameOf(IEnumerator routine)
-        {
-            string typeName = routine.GetType().Name;
-            int end = typeName.IndexOf('>');
-            return typeName.StartsWith("<") && end > 1 ? typeName.Substring(1, end - 1) : typeName;
-        }
     }
 }
