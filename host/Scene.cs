@@ -112,6 +112,8 @@ public static class Scene
         screenManager.loadingPopCircle = Hidden(screenManager.gameObject, "LoadingCircle");
         screenManager.loadingPopText = Hidden(screenManager.gameObject, "LoadingText");
         BuildScreenContents();
+        BuildRooms(screenManager.gameObject);
+        BuildTableExtras(popUps.gameObject);
         BuildTable((GamePlayScreen)screenList.Find(screen => screen.screenEnum == ScreenEnum.GamePlayScreen).ascreen);
         BuildNoticeTable(screenManager.gameObject);
 
@@ -276,6 +278,43 @@ public static class Scene
                 newCoinAmount = coins[i],
             });
         }
+    }
+
+    /// <summary>RoomScreen's three joined-table buttons, hidden, each with the pulse tween its turn alert plays.</summary>
+    static void BuildRooms(GameObject screens)
+    {
+        RoomScreen rooms = screens.transform.FindChild(ScreenEnum.RoomScreen.ToString()).GetComponent<RoomScreen>();
+        rooms.roomBtns = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            rooms.roomBtns[i] = Hidden(rooms.gameObject, (i + 1) + "_RoomBtn");
+            TweenScale pulse = rooms.roomBtns[i].AddComponent<TweenScale>();
+            pulse.from = new Vector3(0.85f, 0.85f, 0.85f);
+            pulse.to = Vector3.one;
+            pulse.enabled = false;
+        }
+    }
+
+    /// <summary>
+    /// IAPInGamePlay's five packs (DealsLbl, as IAPDialog's) and the number of messages ChatDialog
+    /// keeps.
+    /// </summary>
+    static void BuildTableExtras(GameObject popUps)
+    {
+        IAPInGamePlay shop = popUps.transform.FindChild(PopUpType.IAPInGamePlay.ToString()).GetComponent<IAPInGamePlay>();
+        shop.DealsLbl = new List<IAPLabels>();
+        long[] coins = { 10000, 25000, 75000, 200000, 500000 };
+        for (int i = 0; i < coins.Length; i++)
+        {
+            GameObject section = Child(shop.gameObject, "BuySection_" + (i + 1));
+            shop.DealsLbl.Add(new IAPLabels
+            {
+                priceLbl = Child(section, "Price").AddComponent<UILabel>(),
+                newCoinAmtLbl = Child(section, "Coins").AddComponent<UILabel>(),
+                newCoinAmount = coins[i],
+            });
+        }
+        popUps.transform.FindChild(PopUpType.ChatDialog.ToString()).GetComponent<ChatDialog>().chatCount = 20;
     }
 
     static void BuildDialogContents()
