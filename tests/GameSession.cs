@@ -7,35 +7,37 @@ using GameServerStandIn;
 using UnityEngine;
 
 /// <summary>
-/// One run of the game as the host starts it: the host's scene set-up against the server stand-in
-/// (one server for the whole test run, on a loopback address of its own), with a fresh data folder.
+/// One run of the game as the host starts it: the host's scene set-up against the server stand-in,
+/// with a fresh data folder. Each new player gets a server of its own, on a loopback address of its
+/// own, so tests don't meet each other's players at the tables; a run that reuses a data folder
+/// (the same player starting again) keeps the server.
 /// </summary>
 public sealed class GameSession : IDisposable
 {
-    /// <summary>The server's loopback address: TEENPATTI_TEST_ADDRESS, else 127.0.0.42.</summary>
-    public static readonly string Address = Environment.GetEnvironmentVariable("TEENPATTI_TEST_ADDRESS") ?? "127.0.0.42";
+    /// <summary>The first two parts of the servers' loopback addresses: TEENPATTI_TEST_NET, else 127.42.</summary>
+    static readonly string Net = Environment.GetEnvironmentVariable("TEENPATTI_TEST_NET") ?? "127.42";
 
-    static Server server;
+    static int servers;
 
-    public static Server Server
-    {
-        get
-        {
-            if (server == null)
-            {
-                server = new Server(3001, 3014, 3010) { Address = Address, StartSeconds = 1, DealSeconds = 1, MoveSeconds = 0.3, NextHandSeconds = 2, SeatGraceSeconds = 3 };
-                server.Start();
-            }
-            return server;
-        }
-    }
+    public static string Address { get; private set; }
+
+    public static Server Server { get; private set; }
 
     public readonly string DataFolder;
 
     public GameSession(bool start = true, string dataFolder = null)
     {
-        Server.GameState = "Running";
-        Server.LatestVersion = 2;
+        if (Server == null || dataFolder == null)
+        {
+            if (Server != null)
+            {
+                Server.Stop();
+            }
+            servers++;
+            Address = Net + "." + (servers / 250) + "." + (servers % 250 + 1);
+            Server = new Server(3001, 3014, 3010) { Address = Address, StartSeconds = 1, DealSeconds = 1, MoveSeconds = 0.3, NextHandSeconds = 2, SeatGraceSeconds = 3 };
+            Server.Start();
+        }
         PlayerLoop.Reset();
         Debug.Writer = TextWriter.Null;
         DataFolder = dataFolder ?? Directory.CreateTempSubdirectory("teenpatti").FullName;

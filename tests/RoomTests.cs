@@ -68,22 +68,8 @@ internal static class Tables
 }
 
 /// <summary>RoomScreen, MultipleTableDialogue and TableScreen, as the host runs them against the server stand-in.</summary>
-public class RoomTests : System.IDisposable
+public class RoomTests
 {
-    readonly int turnSeconds;
-
-    /// <summary>Short turns, so that a hand waiting on a player of another test who left goes on soon.</summary>
-    public RoomTests()
-    {
-        turnSeconds = GameSession.Server.TurnSeconds;
-        GameSession.Server.TurnSeconds = 4;
-    }
-
-    public void Dispose()
-    {
-        GameSession.Server.TurnSeconds = turnSeconds;
-    }
-
     [Fact]
     public void RoomListShowsEveryRoomAndItsButtonsOpenTheirDialogs()
     {

@@ -3,22 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The table's extras (chat, tip, settings, top-up, shop, sit out, stand up, leave) as the host runs them.</summary>
-public class TableExtrasTests : System.IDisposable
+public class TableExtrasTests
 {
-    readonly int turnSeconds;
-
-    /// <summary>Short turns, so that a hand waiting on a player of another test who left goes on soon.</summary>
-    public TableExtrasTests()
-    {
-        turnSeconds = GameSession.Server.TurnSeconds;
-        GameSession.Server.TurnSeconds = 4;
-    }
-
-    public void Dispose()
-    {
-        GameSession.Server.TurnSeconds = turnSeconds;
-    }
-
     static GameSession Seated()
     {
         GameSession game = Tables.InRooms();
