@@ -79,6 +79,26 @@ public class HandTests
         game.Until(() => TeenPattiFactory.game.joinTable.gamedata.currentplayerId != Me.playerId || Me.playerState == PlayerState.PACKED);
     }
 
+    /// <summary>Sees and plays chaal on each turn until another player asks for a side show.</summary>
+    static void ChaalUntilASideShowIsAsked(GameSession game)
+    {
+        for (int turn = 0; ; turn++)
+        {
+            game.Until(() => MyTurn || GameSession.IsOpen(PopUpType.SideShowDialog));
+            if (GameSession.IsOpen(PopUpType.SideShowDialog))
+            {
+                return;
+            }
+            Assert.True(turn < 3, "no side show asked");
+            if (Me.playerState == PlayerState.BLIND)
+            {
+                game.Click("SeeButton");
+                game.Until(() => Shown("ChaalUI/ChaalButton"));
+            }
+            Move(game, "ChaalButton");
+        }
+    }
+
     static bool Shown(string path)
     {
         GameObject go = GameSession.Find(path);
@@ -127,6 +147,8 @@ public class HandTests
             game.Wait(0.3);
             Assert.Null(Me);
             Assert.Equal("Sit Here", GameSession.Text("Seat_2/SitHere_Container/Label"));
+            game.Click("InsufficientCoinsDialog/BuyBtn");
+            game.Until(() => GameSession.IsOpen(PopUpType.IAPInGamePlay) && !GameSession.IsOpen(PopUpType.InsufficientCoinsDialog));
         }
         finally
         {
@@ -262,21 +284,7 @@ public class HandTests
         GameSession game = Seated(PriyaAsksASideShow);
         try
         {
-            for (int turn = 0; ; turn++)
-            {
-                game.Until(() => MyTurn || GameSession.IsOpen(PopUpType.SideShowDialog));
-                if (GameSession.IsOpen(PopUpType.SideShowDialog))
-                {
-                    break;
-                }
-                Assert.True(turn < 3, "no side show asked");
-                if (Me.playerState == PlayerState.BLIND)
-                {
-                    game.Click("SeeButton");
-                    game.Until(() => Shown("ChaalUI/ChaalButton"));
-                }
-                Move(game, "ChaalButton");
-            }
+            ChaalUntilASideShowIsAsked(game);
             Assert.Equal("Priya requested a Side Show", GameSession.Text("SideShowDialog/Info"));
             game.Click("AcceptBtn");
             game.Until(() => !GameSession.IsOpen(PopUpType.SideShowDialog));
@@ -285,6 +293,26 @@ public class HandTests
             Assert.True(Table.myPlayer.showOpenCardsUI.activeSelf);
             game.Until(() => Me.playerState == PlayerState.PACKED);
             Assert.Equal("PACKED", GameSession.Text("MyPlayer/PlayerContainer/Waiting/Label"));
+        }
+        finally
+        {
+            Leave(game);
+        }
+    }
+
+    [Fact]
+    public void ADeclinedSideShowShowsNoCardsAndTheHandGoesOn()
+    {
+        GameSession game = Seated(PriyaAsksASideShow);
+        try
+        {
+            ChaalUntilASideShowIsAsked(game);
+            game.Click("DeclineBtn");
+            game.Until(() => !GameSession.IsOpen(PopUpType.SideShowDialog));
+            game.Until(() => GameSession.Text("Notification/Text_Label") == "Guest User denied the side show");
+            game.Until(() => MyTurn);
+            Assert.Equal(PlayerState.CHAAL, Me.playerState);
+            Assert.False(Table.playerViews[0].showOpenCardsUI.activeSelf);
         }
         finally
         {

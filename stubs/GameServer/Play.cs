@@ -522,9 +522,18 @@ namespace GameServerStandIn
             t.SideWinner = winner.Index;
             t.SideLoser = loser.Index;
             Broadcast(t, "sideShowStatus", SideShowStatus(t, resp.Name + " accepted the side show", false, true));
-            Broadcast(t, "sideShowResponse", O("status", true, "channelId", t.Id, "winnerPlayerId", winner.Id, "packPlayerId", loser.Id,
+            // The cards of a side show are for its two players only.
+            JsonObject result = O("status", true, "channelId", t.Id, "winnerPlayerId", winner.Id, "packPlayerId", loser.Id,
                 "winnerPlayerCards", winner.CardsJson(), "packPlayerCards", loser.CardsJson(),
-                "info", winner.Name + " wins the side show with " + Hands.Name(winner.Cards)));
+                "info", winner.Name + " wins the side show with " + Hands.Name(winner.Cards));
+            foreach (Seat s in new[] { req, resp })
+            {
+                Account a = AccountOf(s);
+                if (a != null && Live(a.Conn))
+                {
+                    Push(a.Conn, "sideShowResponse", result);
+                }
+            }
             t.Schedule(2.5, () => Settle(t));
         }
 

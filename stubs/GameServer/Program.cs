@@ -11,6 +11,7 @@ namespace GameServerStandIn
         {
             int http = 3001, gate = 3014, connector = 3010;
             string address = "127.0.0.1";
+            int? seed = null;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 int value;
@@ -21,7 +22,7 @@ namespace GameServerStandIn
                 }
                 if (!int.TryParse(args[i + 1], out value))
                 {
-                    Console.Error.WriteLine("usage: GameServer [--address 127.0.0.N] [--http N] [--gate N] [--connector N]");
+                    Console.Error.WriteLine("usage: GameServer [--address 127.0.0.N] [--http N] [--gate N] [--connector N] [--seed N]");
                     return 2;
                 }
                 switch (args[i])
@@ -29,6 +30,7 @@ namespace GameServerStandIn
                     case "--http": http = value; break;
                     case "--gate": gate = value; break;
                     case "--connector": connector = value; break;
+                    case "--seed": seed = value; break;
                     default:
                         Console.Error.WriteLine("unknown option " + args[i]);
                         return 2;
@@ -36,6 +38,10 @@ namespace GameServerStandIn
             }
             Server server = new Server(http, gate, connector);
             server.Address = address;
+            if (seed.HasValue)
+            {
+                server.Rng = new Random(seed.Value);
+            }
             server.Log = line => Console.WriteLine(line);
             server.Start();
             Console.WriteLine("listening http=" + server.HttpPort + " gate=" + server.GatePort + " connector=" + server.ConnectorPort);
