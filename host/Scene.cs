@@ -92,7 +92,6 @@ public static class Scene
         popUps.popUpList = popUpList.ToArray();
         popUps.loadingPopCircle = Hidden(popUps.gameObject, "LoadingCircle");
         popUps.loadingPopText = Hidden(popUps.gameObject, "LoadingText");
-        BuildDialogContents();
         BuildNoticeDialogs(popUps.gameObject);
         BuildAvatars(popUps.gameObject);
         BuildRedeem(popUps.gameObject);
@@ -111,11 +110,9 @@ public static class Scene
         screenManager.screenList = screenList.ToArray();
         screenManager.loadingPopCircle = Hidden(screenManager.gameObject, "LoadingCircle");
         screenManager.loadingPopText = Hidden(screenManager.gameObject, "LoadingText");
-        BuildScreenContents();
         BuildRooms(screenManager.gameObject);
         BuildTableExtras(popUps.gameObject);
         BuildTable((GamePlayScreen)screenList.Find(screen => screen.screenEnum == ScreenEnum.GamePlayScreen).ascreen);
-        BuildNoticeTable(screenManager.gameObject);
 
         root.SetActive(true);
         return root;
@@ -192,51 +189,6 @@ public static class Scene
         notice.contentLbl = notice.transform.FindChild("Container").FindChild("ContentLabel").GetComponent<UILabel>();
     }
 
-    /// <summary>
-    /// What the server notices and the reconnect need to reach a seat, where no other set-up made
-    /// it: RoomScreen's three joined-table buttons (hidden), GamePlayScreen's five seats and the
-    /// player's own view (a seat's number follows its name), and the table's loading overlay,
-    /// hidden, with its LoadingTimerPopup.
-    /// </summary>
-    static void BuildNoticeTable(GameObject screens)
-    {
-        RoomScreen rooms = screens.transform.FindChild(ScreenEnum.RoomScreen.ToString()).GetComponent<RoomScreen>();
-        if (rooms.roomBtns == null)
-        {
-            rooms.roomBtns = new GameObject[3];
-            for (int i = 0; i < 3; i++)
-            {
-                rooms.roomBtns[i] = Hidden(rooms.gameObject, (i + 1) + "_RoomBtn");
-                rooms.roomBtns[i].AddComponent<TweenScale>().enabled = false;
-            }
-        }
-        GamePlayScreen game = screens.transform.FindChild(ScreenEnum.GamePlayScreen.ToString()).GetComponent<GamePlayScreen>();
-        if (game.playerViews == null)
-        {
-            game.playerViews = new PlayerView[5];
-            for (int i = 0; i < 5; i++)
-            {
-                game.playerViews[i] = Seat(game.gameObject, "Seat_" + i);
-            }
-            game.myPlayer = Seat(game.gameObject, "Seat_3_Mine");
-        }
-        game.loadingGO.SetActive(false);
-        LoadingTimerPopup timer;
-        if (!game.loadingGO.TryGetComponent(out timer))
-        {
-            game.loadingGO.AddComponent<LoadingTimerPopup>();
-        }
-    }
-
-    static PlayerView Seat(GameObject parent, string name)
-    {
-        GameObject seat = Child(parent, name);
-        PlayerView view = seat.AddComponent<PlayerView>();
-        view.sitHere = Child(seat, "SitHere_Container");
-        view.showCards = new[] { Child(seat, "Card_0"), Child(seat, "Card_1"), Child(seat, "Card_2") };
-        return view;
-    }
-
     /// <summary>AvatarDialog's fourteen avatars, tagged "Avatar" in order, each with its Frame.</summary>
     static void BuildAvatars(GameObject popUps)
     {
@@ -262,21 +214,25 @@ public static class Scene
         redeem.slider.onChange.Add(new EventDelegate(redeem.ChangeValueSlider));
     }
 
+    /// <summary>The coins of the shops' five packs, placeholders of this set-up.</summary>
+    static readonly long[] PackCoins = { 10000, 25000, 75000, 200000, 500000 };
+
+    /// <summary>A shop's BuySection_N with its price and coin labels.</summary>
+    static UILabel[] BuySection(GameObject shop, int index)
+    {
+        GameObject section = Child(shop, "BuySection_" + (index + 1));
+        return new[] { Child(section, "Price").AddComponent<UILabel>(), Child(section, "Coins").AddComponent<UILabel>() };
+    }
+
     /// <summary>IAPDialog's five packs (DealsLbl), each a BuySection with its price and coin labels.</summary>
     static void BuildShop(GameObject popUps)
     {
         IAPDialog shop = popUps.transform.FindChild(PopUpType.IAPDialog.ToString()).GetComponent<IAPDialog>();
         shop.DealsLbl = new List<Labels>();
-        long[] coins = { 10000, 25000, 75000, 200000, 500000 };
-        for (int i = 0; i < coins.Length; i++)
+        for (int i = 0; i < PackCoins.Length; i++)
         {
-            GameObject section = Child(shop.gameObject, "BuySection_" + (i + 1));
-            shop.DealsLbl.Add(new Labels
-            {
-                priceLbl = Child(section, "Price").AddComponent<UILabel>(),
-                newCoinAmtLbl = Child(section, "Coins").AddComponent<UILabel>(),
-                newCoinAmount = coins[i],
-            });
+            UILabel[] labels = BuySection(shop.gameObject, i);
+            shop.DealsLbl.Add(new Labels { priceLbl = labels[0], newCoinAmtLbl = labels[1], newCoinAmount = PackCoins[i] });
         }
     }
 
@@ -303,26 +259,12 @@ public static class Scene
     {
         IAPInGamePlay shop = popUps.transform.FindChild(PopUpType.IAPInGamePlay.ToString()).GetComponent<IAPInGamePlay>();
         shop.DealsLbl = new List<IAPLabels>();
-        long[] coins = { 10000, 25000, 75000, 200000, 500000 };
-        for (int i = 0; i < coins.Length; i++)
+        for (int i = 0; i < PackCoins.Length; i++)
         {
-            GameObject section = Child(shop.gameObject, "BuySection_" + (i + 1));
-            shop.DealsLbl.Add(new IAPLabels
-            {
-                priceLbl = Child(section, "Price").AddComponent<UILabel>(),
-                newCoinAmtLbl = Child(section, "Coins").AddComponent<UILabel>(),
-                newCoinAmount = coins[i],
-            });
+            UILabel[] labels = BuySection(shop.gameObject, i);
+            shop.DealsLbl.Add(new IAPLabels { priceLbl = labels[0], newCoinAmtLbl = labels[1], newCoinAmount = PackCoins[i] });
         }
         popUps.transform.FindChild(PopUpType.ChatDialog.ToString()).GetComponent<ChatDialog>().chatCount = 20;
-    }
-
-    static void BuildDialogContents()
-    {
-    }
-
-    static void BuildScreenContents()
-    {
     }
 
     /// <summary>
@@ -368,7 +310,7 @@ public static class Scene
         Child(Place(table.userWinLable, go, "UserWinLabel", false), "Label").AddComponent<UILabel>();
         BuildPot(Place(table.potContainer, go, "PotContainer", false));
         BuildPot(Place(table.potContainerSecond, go, "PotContainerSecond", false));
-        Place(table.loadingGO, go, "Loading", false);
+        Place(table.loadingGO, go, "Loading", false).AddComponent<LoadingTimerPopup>();
         Place(table.tipBtn, go, "TipBtn", false);
         GameObject tip = Place(table.tipUI, go, "TipUI", false);
         tip.AddComponent<TweenPosition>();
