@@ -47,7 +47,7 @@ public class HandTests
         return game;
     }
 
-    /// <summary>Seated on seat 2 with the deal seeded, once a hand left running by an earlier player is over.</summary>
+    /// <summary>Seated on seat 2 with the deal seeded, once no hand is running.</summary>
     static GameSession Seated(int seed)
     {
         GameSession game = AtTable();
@@ -58,11 +58,9 @@ public class HandTests
         return game;
     }
 
-    /// <summary>Leaves the table, as the server keeps a dropped player's seat, and restores the server's timings.</summary>
+    /// <summary>Leaves the table and ends the run.</summary>
     static void Leave(GameSession game)
     {
-        GameSession.Server.StartSeconds = 1;
-        GameSession.Server.TurnSeconds = 20;
         if (TeenPattiFactory.GameDataMap.Count > 0)
         {
             TeenPattiFactory.game.LeaveRequest();

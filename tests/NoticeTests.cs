@@ -20,7 +20,7 @@ public class NoticeTests
         return game;
     }
 
-    /// <summary>At the Bronze table, seated or watching; a seated test leaves at its end, as the server keeps a dropped player's seat.</summary>
+    /// <summary>At the Bronze table, seated or watching.</summary>
     static GameSession AtTable(bool sit)
     {
         GameSession game = InRooms();

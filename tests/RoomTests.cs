@@ -33,7 +33,18 @@ internal static class Tables
         game.Until(() => PopUpManager.CurrentOverlayedPopUps.Count == 0);
     }
 
-    /// <summary>Sits on the first free seat (players of earlier tests may still hold seats).</summary>
+    /// <summary>Joins the first room's table, sits, goes back to the rooms keeping the table and closes PlayerWinLoseDialog.</summary>
+    public static void BackToRoomsSeated(GameSession game)
+    {
+        Join(game);
+        Sit(game);
+        game.Click("BackButton");
+        game.Click("BackToRoomBtn");
+        game.Until(() => ScreenManager.currentScreen == ScreenEnum.RoomScreen && GameSession.IsOpen(PopUpType.PlayerWinLoseDialog));
+        game.Click("OK_Button");
+    }
+
+    /// <summary>Sits on the first free seat.</summary>
     public static void Sit(GameSession game)
     {
         GameObject free = GamePlayScreen.Instance.playerViews.Select(v => v.sitHere).First(s => s.activeInHierarchy);
@@ -41,30 +52,6 @@ internal static class Tables
         game.Until(() => TeenPattiFactory.game.mySittedPlayer != null);
     }
 
-    /// <summary>On dispose (the test passed or not) leaves the table, so that later tests find the seat free.</summary>
-    public static System.IDisposable Leaving(GameSession game)
-    {
-        return new Leave(game);
-    }
-
-    sealed class Leave : System.IDisposable
-    {
-        readonly GameSession game;
-
-        public Leave(GameSession game)
-        {
-            this.game = game;
-        }
-
-        public void Dispose()
-        {
-            if (TeenPattiFactory.GameDataMap.Count > 0 && TeenPattiFactory.game.mySittedPlayer != null)
-            {
-                TeenPattiFactory.game.LeaveRequest();
-                game.Until(() => TeenPattiFactory.GameDataMap.Count == 0, 5, false);
-            }
-        }
-    }
 }
 
 /// <summary>RoomScreen, MultipleTableDialogue and TableScreen, as the host runs them against the server stand-in.</summary>
@@ -126,14 +113,8 @@ public class RoomTests
     public void BackInTheRoomsTheJoinedTableShowsPulsesOnTheTurnAndOpens()
     {
         using (GameSession game = Tables.InRooms())
-        using (Tables.Leaving(game))
         {
-            Tables.Join(game);
-            Tables.Sit(game);
-            game.Click("BackButton");
-            game.Click("BackToRoomBtn");
-            game.Until(() => ScreenManager.currentScreen == ScreenEnum.RoomScreen && GameSession.IsOpen(PopUpType.PlayerWinLoseDialog));
-            game.Click("OK_Button");
+            Tables.BackToRoomsSeated(game);
             Assert.Equal("Bronze*Table 1", GameSession.Text("1_RoomBtn/PlayerRoomName_Label"));
             Assert.Equal("100/100000", GameSession.Text("1_RoomBtn/BuyIn_Label"));
             Assert.Null(GameSession.Find("2_RoomBtn"));
@@ -150,14 +131,8 @@ public class RoomTests
     public void JoinRefusedWhileSeatedElsewhereRejoinsThatTableAndOkOpensIt()
     {
         using (GameSession game = Tables.InRooms())
-        using (Tables.Leaving(game))
         {
-            Tables.Join(game);
-            Tables.Sit(game);
-            game.Click("BackButton");
-            game.Click("BackToRoomBtn");
-            game.Until(() => ScreenManager.currentScreen == ScreenEnum.RoomScreen && GameSession.IsOpen(PopUpType.PlayerWinLoseDialog));
-            game.Click("OK_Button");
+            Tables.BackToRoomsSeated(game);
             game.Until(() => PopUpManager.CurrentOverlayedPopUps.Count == 0 && GameSession.Find("Play_Button#3") != null);
             game.Click("Play_Button#2");
             game.Until(() => GameSession.IsOpen(PopUpType.MultiPleTableDialog));

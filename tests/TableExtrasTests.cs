@@ -22,7 +22,6 @@ public class TableExtrasTests
     public void ChatGoesOutAndComesBackAsTheSeatsBubbleAndInTheDialog()
     {
         using (GameSession game = Seated())
-        using (Tables.Leaving(game))
         {
             game.Click("ChatButton");
             game.Type("ChatDialog/ChatInputLabel", "hello all");
@@ -43,7 +42,6 @@ public class TableExtrasTests
     public void TipInTheHandTakesTheBootFromTheTable()
     {
         using (GameSession game = Seated())
-        using (Tables.Leaving(game))
         {
             game.Until(() => GamePlayScreen.Instance.tipBtn.activeInHierarchy, 30);
             decimal before = TeenPattiFactory.game.mySittedPlayer.amountOnTable;
@@ -82,7 +80,6 @@ public class TableExtrasTests
     public void VideoGiftThenTopUpSendsTheNextGamesBuyInAndTheShopStaysUnpaid()
     {
         using (GameSession game = Seated())
-        using (Tables.Leaving(game))
         {
             for (int gift = 1; gift <= 2; gift++)
             {
@@ -112,7 +109,6 @@ public class TableExtrasTests
     public void SitOutAndResumeFollowTheBroadcast()
     {
         using (GameSession game = Seated())
-        using (Tables.Leaving(game))
         {
             GamePlayScreen table = GamePlayScreen.Instance;
             game.Until(() => table.sitOutBtn.activeInHierarchy, 30);
@@ -132,7 +128,6 @@ public class TableExtrasTests
     public void StandUpFreesTheSeatThenExitTableLeavesForTheRooms()
     {
         using (GameSession game = Seated())
-        using (Tables.Leaving(game))
         {
             game.Click("BackButton");
             game.Click("StandUpBbtn");
