@@ -220,6 +220,12 @@ public enum SitOutState{
 /// <summary>
 /// Numbering starts at 1, so no suit has the value 0.
 /// </summary>
+public enum Suite{
+	Heart=1,
+	Spade,
+	Club,
+	Diamond
+}
 /// <summary>
 /// Card ranks 1 to 13, numbered like Suite.
 /// </summary>
@@ -244,12 +250,6 @@ public enum TurnType{
 	PACK,
 	SHOW,
 	SIDE_SHOW
-}
-public enum Suite{
-	Heart=1,
-	Spade,
-	Club,
-	Diamond
 }
 public enum ButtonType
 {

@@ -88,6 +88,7 @@ public class DisconnectionProcess : MonoBehaviour
                         TeenPattiFactory.api.BroadcastRegistration("topUp", TeenPattiGamePlay.OnTopUp);
                         TeenPattiFactory.api.BroadcastRegistration("maintenance", TeenPattiGamePlay.OnMaintenanceToStart);
                         TeenPattiFactory.api.BroadcastRegistration("kickPlayer", TeenPattiGamePlay.OnKickOutPlayers);
+                        TeenPattiFactory.api.BroadcastRegistration("redeemRejected", TeenPattiGamePlay.OnRedeemRejected);
 
                         TeenPattiFactory.api.Request("connector.entryHandler.reconnect", delegate (JsonObject callback)
                         {

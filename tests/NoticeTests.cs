@@ -86,6 +86,21 @@ public class NoticeTests
     }
 
     [Fact]
+    public void AfterPauseAndResumeInTheRoomsRedeemRejectedStillOpensTheDialog()
+    {
+        using (GameSession game = InRooms())
+        {
+            PlayerLoop.SendApplicationPause(true);
+            PlayerLoop.SendApplicationPause(false);
+            game.Until(() => TeenPattiFactory.disconnectedPlayer == null);
+            Push("redeemRejected {\"message\":\"Redeem rejected\",\"amount\":71000}");
+            game.Until(() => GameSession.IsOpen(PopUpType.TopUpMsgDialogue));
+            Assert.Equal("Redeem rejected", Content(PopUpType.TopUpMsgDialogue));
+            Assert.Equal("71000", GameSession.Text("RoomScreen/totalChips"));
+        }
+    }
+
+    [Fact]
     public void AtTheTableBonusResetsOpenTheBonusDialogAndAKickReturnsToTheLobby()
     {
         using (GameSession game = AtTable(false))

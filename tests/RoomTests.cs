@@ -106,6 +106,11 @@ public class RoomTests
             game.Until(() => !GameSession.Find("MultiPleTableDialog").GetComponent<MultipleTableDialogue>().loadingGo.activeSelf);
             Assert.Empty(TeenPattiFactory.GameDataMap);
             Assert.Equal(ScreenEnum.RoomScreen, ScreenManager.currentScreen);
+            // CancelBtn then leaves a game that was never joined: the host logs the exception and goes on.
+            Program.Run("click CancelBtn", 0);
+            Assert.Empty(PopUpManager.CurrentOverlayedPopUps);
+            game.Click("Play_Button#1");
+            game.Until(() => ScreenManager.currentScreen == ScreenEnum.GamePlayScreen && TeenPattiFactory.GameDataMap.Count == 1);
         }
     }
 
