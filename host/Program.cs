@@ -100,24 +100,12 @@ public static class Program
         switch (parts.Length > 0 ? parts[0] : string.Empty)
         {
             case "click":
-            case "type":
                 // As in Unity, a script's exception in a click or typed input is logged and the frames go on.
-                try
-                {
-                    string[] typed = argument.Split(' ', 2);
-                    if (parts[0] == "click")
-                    {
-                        Click(argument);
-                    }
-                    else
-                    {
-                        Type(typed[0], typed.Length > 1 ? typed[1] : string.Empty);
-                    }
-                }
-                catch (Exception e)
-                {
-                    UnityEngine.Debug.LogException(e);
-                }
+                PlayerLoop.Guard(() => Click(argument));
+                break;
+            case "type":
+                string[] typed = argument.Split(' ', 2);
+                PlayerLoop.Guard(() => Type(typed[0], typed.Length > 1 ? typed[1] : string.Empty));
                 break;
             case "key":
                 PlayerLoop.PressKey(KeyCode.Escape);

@@ -327,7 +327,8 @@ namespace UnityEngine
             Debug.Write(LogType.Exception, e.GetType().Name + ": " + e.Message, e.StackTrace ?? "");
         }
 
-        private static void Guard(Action action)
+        // Runs a script's action; an exception is logged and recorded and the frames go on, as in Unity.
+        public static void Guard(Action action)
         {
             try
             {
