@@ -59,8 +59,6 @@ public static class Scene
     /// <summary>Builds the scene and wakes it; the game then starts on the next frames.</summary>
     public static GameObject Build(string server)
     {
-        ScreenManager.screens.Clear();
-        PopUpManager.dPopup.Clear();
         PopUpManager.CurrentOverlayedPopUps.Clear();
         GCMConstant._NodeLink = "http://" + server + ":3001/";
 

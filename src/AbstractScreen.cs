@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public abstract class AbstractScreen : MonoBehaviour {
 
@@ -24,10 +25,17 @@ public abstract class AbstractScreen : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Removes this screen's entry from the shared ScreenManager list on destroy, keyed by screen.
+	/// Removes this screen's entry from the shared ScreenManager list on destroy.
 	/// </summary>
 	public virtual void OnDestroy()
 	{
-		ScreenManager.screens.Remove(screen);
+		foreach (KeyValuePair<ScreenEnum, ScreenData> entry in ScreenManager.screens)
+		{
+			if (entry.Value.ascreen == this)
+			{
+				ScreenManager.screens.Remove(entry.Key);
+				break;
+			}
+		}
 	}
 }

@@ -11,10 +11,8 @@ public class AvatarDialog : PopUpBase {
 			for (int i = 0; i < avatars.Length; i++) {
 
 				if(avatars[i].transform.FindChild("Frame"))
-					avatars[i].transform.FindChild ("Frame").gameObject.SetActive (false);
+					avatars[i].transform.FindChild ("Frame").gameObject.SetActive (avatars[i].name == "Avatar_" + ProfileData.avatarID);
 			}
-			
-			avatars[ProfileData.avatarID -1].transform.FindChild ("Frame").gameObject.SetActive (true);
 	}
 
 	public override void OnHide ()

@@ -13,6 +13,10 @@ public class DailyBonusTimer : MonoBehaviour {
 		TeenPattiEvents.BonusTimerActivated += ResetTimerValue;
 	}
 
+	void OnDestroy(){
+		TeenPattiEvents.BonusTimerActivated -= ResetTimerValue;
+	}
+
 	public void SetTimerController(UILabel remainingTime){
 		if (startTimer)
 			return;
@@ -20,7 +24,7 @@ public class DailyBonusTimer : MonoBehaviour {
 
 		time = (int)ProfileData.hourlyBonusRemainingTime;
 	
-		StartCoroutine (DisplayTimer(remainingTime,time));
+		StartCoroutine (DisplayTimer(remainingTime));
 	}
 
 	private string TimeLeftString(int value) { 
@@ -50,7 +54,7 @@ public class DailyBonusTimer : MonoBehaviour {
 							
 			}
 
-	IEnumerator DisplayTimer(UILabel label, int time)
+	IEnumerator DisplayTimer(UILabel label)
 	{
 		startTimer = true;
 		if(time <= 0) time = 86400;//24 hours
@@ -61,11 +65,18 @@ public class DailyBonusTimer : MonoBehaviour {
 			time--;
 			label.text = TimeLeftString(time);
 		}
+		startTimer = false;
 	}
 
 
 	private void ResetTimerValue()
 	{
 		time = (int)ProfileData.hourlyBonusRemainingTime;
+		// No time left ends the countdown now, so the next SetTimerController can start it again.
+		if (time <= 0)
+		{
+			StopAllCoroutines();
+			startTimer = false;
+		}
 	}
 }

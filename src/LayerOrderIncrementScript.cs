@@ -15,7 +15,7 @@ public class LayerOrderIncrementScript : MonoBehaviour {
 	private void Update () {
 	}
 
-	void Enable () {
+	void OnEnable () {
 		Increment ();
 	}
 

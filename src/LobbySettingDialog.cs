@@ -38,7 +38,7 @@ public class LobbySettingDialog : PopUpBase
 
             case "ChangeAvatarBtn":
                 PopUpManager.ShowOverlayedPopUp(PopUpType.AvatarDialog);
-                PopUpManager.HideOverlayedPopUp(PopUpType.RoomSettings_OptionsDialog);
+                PopUpManager.HideOverlayedPopUp(PopUpType.LobbySettingDialog);
                 break;
             case "LogOutBtn":
                 PlayerLocalData.IsAlreadyLogIn = false;
@@ -58,12 +58,12 @@ public class LobbySettingDialog : PopUpBase
 
             case "RedeemBtn":
                 PopUpManager.ShowOverlayedPopUp(PopUpType.RedeemDialog, true,null,"REDEEM");
-                PopUpManager.HideOverlayedPopUp(PopUpType.RoomSettings_OptionsDialog);
+                PopUpManager.HideOverlayedPopUp(PopUpType.LobbySettingDialog);
                 break;
             case "ChangePasswordBtn":
 
                 PopUpManager.ShowOverlayedPopUp(PopUpType.ResetPasswordDialog);
-                PopUpManager.HideOverlayedPopUp(PopUpType.RoomSettings_OptionsDialog);
+                PopUpManager.HideOverlayedPopUp(PopUpType.LobbySettingDialog);
                 break;
         }
     }

@@ -64,8 +64,14 @@ public abstract class PopUpBase : MonoBehaviour {
 
 	public virtual void OnDestroy()
 	{
-		// Removes by popup, which this class never sets, so it is the field's default unless a
-		// subclass assigns it.
-		PopUpManager.dPopup.Remove(popup);
+		// Removes the entry that holds this dialog, so a scene that loads again can register its own.
+		foreach (KeyValuePair<PopUpType, PopUpManager.PopUpData> entry in PopUpManager.dPopup)
+		{
+			if (entry.Value.popUpBase == this)
+			{
+				PopUpManager.dPopup.Remove(entry.Key);
+				break;
+			}
+		}
 	}
 }

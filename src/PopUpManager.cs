@@ -21,8 +21,8 @@ public class PopUpManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Static, so shared across instances and scenes; Awake adds with Add, so a duplicate PopUpType
-	/// throws.
+	/// Static, so shared across instances and scenes; Awake sets each PopUpType, so a scene that
+	/// loads again replaces the entries its earlier dialogs left.
 	/// </summary>
 	public static Dictionary<PopUpType, PopUpData> dPopup = new Dictionary<PopUpType, PopUpData>(); 
 
@@ -46,7 +46,7 @@ public class PopUpManager : MonoBehaviour {
 		{
 			PopUpData data = popUpList[i];
 			data.anim = data.popUpBase.GetComponent<AbstractAnim>();
-			dPopup.Add(data.popUpType, data);
+			dPopup[data.popUpType] = data;
 		}
 	}
 

@@ -6,8 +6,8 @@ public class ScreenManager : MonoBehaviour {
 
 	public ScreenData[] screenList;
 	/// <summary>
-	/// Shared across all ScreenManager instances; Add in Awake throws if a second instance
-	/// registers the same ScreenEnum.
+	/// Shared across all ScreenManager instances; Awake sets each ScreenEnum, so a scene that loads
+	/// again replaces the entries its earlier screens left.
 	/// </summary>
 	public static Dictionary<ScreenEnum , ScreenData> screens = new Dictionary<ScreenEnum, ScreenData>();
 	public static ScreenEnum currentScreen;
@@ -16,13 +16,14 @@ public class ScreenManager : MonoBehaviour {
 	public GameObject loadingPopText;
 
 	void Awake(){
-		
+		// A scene that loads again starts with none of its screens shown.
+		currentScreen = ScreenEnum.None;
 		for(int i=0 ; i < screenList.Length ; i++){
 
 			ScreenData screenData = screenList[i];
 			// May be null; a screen without an AbstractAnim is then shown and hidden instantly.
 			screenData.anim = screenData.ascreen.GetComponent<AbstractAnim>();
-			screens.Add(screenData.screenEnum , screenData);
+			screens[screenData.screenEnum] = screenData;
 
 			// A screen left active in the scene becomes current at startup, which hides any
 			// earlier-registered active screen.
@@ -41,13 +42,9 @@ public class ScreenManager : MonoBehaviour {
 		if (isLoadingPopUpNotActive && Input.GetKeyDown(KeyCode.Escape) && PopUpManager.CurrentOverlayedPopUps.Count == 0) {
 			if (ScreenManager.currentScreen == ScreenEnum.GamePlayScreen) {
 				PopUpManager.ShowOverlayedPopUp (PopUpType.QuitTableDialog);
-			}
-			// Not else-if: after switching to LoginScreen, the next check sees the new screen and
-			// opens the quit dialog in the same frame.
-			if (ScreenManager.currentScreen == ScreenEnum.RoomScreen) {
+			} else if (ScreenManager.currentScreen == ScreenEnum.RoomScreen) {
 				ScreenManager.ShowScreen (ScreenEnum.LoginScreen);
-			}
-			if (ScreenManager.currentScreen == ScreenEnum.LoginScreen) {
+			} else if (ScreenManager.currentScreen == ScreenEnum.LoginScreen) {
 				PopUpManager.ShowOverlayedPopUp (PopUpType.QuitMenuDialog);
 			}
 		}
@@ -56,9 +53,7 @@ public class ScreenManager : MonoBehaviour {
 	public static AbstractScreen ShowScreen(ScreenEnum screen , object optionalData = null,Action callBack = null , bool showAnim = true){
 		AbstractScreen targetScreen = screens [screen].ascreen;
 		AbstractScreen newScreen = EnableNewScreen(screen , optionalData , callBack , showAnim);
-		// With a hide animation running, currentScreen still names the old screen here, so the
-		// caller may get the outgoing screen.
-		return screens[currentScreen].ascreen;
+		return targetScreen;
 	}
 
 	private static AbstractScreen EnableNewScreen(ScreenEnum screen , object optionalData , Action callBack , bool showAnim){
@@ -96,14 +91,16 @@ public class ScreenManager : MonoBehaviour {
 		if(screens[currentScreen].anim != null && showAnim){
 			screens[currentScreen].anim.OnOpenAnimStart(delegate {
 				screenState = ScreenState.SHOWN;
-				// The callback runs only after the open animation; a switch without animation
-				// never invokes it.
+				// The callback runs only after the open animation.
 				if(callBack != null){
 					callBack();
 				}
 			});
 		} else {
 			screenState = ScreenState.SHOWN;
+			if(callBack != null){
+				callBack();
+			}
 		}
 	}
 

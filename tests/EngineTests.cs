@@ -82,7 +82,9 @@ public class EngineTests
 
         GameObject row = new GameObject("TableRow");
         row.transform.SetParent(table.tableParentGrid.transform, false);
-        ScreenManager.ShowScreen(ScreenEnum.SplashScreen, null, null, false);
+        bool back = false;
+        ScreenManager.ShowScreen(ScreenEnum.SplashScreen, null, () => back = true, false);
+        Assert.True(back);
         Assert.True(row == null);
         Assert.False(table.gameObject.activeSelf);
         Assert.True(splash.gameObject.activeSelf);

@@ -42,6 +42,15 @@ public class LobbyTests
         return GameSession.Find(path) != null;
     }
 
+    /// <summary>Play Now and Home: the lobby shows again and asks for the bonus details.</summary>
+    static void RoomsAndBack(GameSession game)
+    {
+        game.Click("PlayNow_Button");
+        game.Until(() => ScreenManager.currentScreen == ScreenEnum.RoomScreen && ScreenManager.screenState == ScreenState.SHOWN);
+        game.Click("Home_Button");
+        game.Until(() => ScreenManager.currentScreen == ScreenEnum.LoginScreen && ScreenManager.screenState == ScreenState.SHOWN);
+    }
+
     [Fact]
     public void GuestNameIsSentOnlyWhenTypedAndTheLobbyShowsIt()
     {
@@ -98,6 +107,18 @@ public class LobbyTests
             // No remaining time given: the countdown runs from 24 hours and the bar is full.
             game.Until(() => GameSession.Text("LoginScreen/remainingTime") == "23h : 59m : 58s");
             Assert.Equal(1f, GameSession.Find("LoginScreen/progressBar").GetComponent<UIProgressBar>().value);
+
+            // Back in the lobby, the server's remaining time replaces the running countdown, which ends at zero.
+            Me.HourlyCollectedAt = DateTime.UtcNow.AddSeconds(5 - Server.HourlyWindow);
+            RoomsAndBack(game);
+            game.Until(() => GameSession.Text("LoginScreen/remainingTime") == "00d : 00h : 00m : 00s");
+            // The hourly bonus comes back, and collecting it starts the countdown again.
+            GameSession.Server.Command("push hourlyBonusReset {\"coins\":52100}");
+            RoomsAndBack(game);
+            game.Until(() => Active("LoginScreen/CollectHourlyBonusButton"));
+            game.Click("CollectBonus_Button");
+            game.Click("Collect");
+            game.Until(() => GameSession.Text("LoginScreen/remainingTime") == "23h : 59m : 58s");
         }
     }
 
@@ -186,6 +207,7 @@ public class LobbyTests
             game.Until(() => Me.PendingRedeem == 12500 && ProfileData.playerChips == 37500);
             game.Until(() => !GameSession.IsOpen(PopUpType.RedeemDialog));
 
+            game.Click("SettingButton");
             game.Click("RedeemBtn");
             Assert.Equal("Max: 37500", GameSession.Text("RedeemDialog/maxlabel"));
             game.Type("updatedcointext", "99999");

@@ -30,6 +30,22 @@ public class StartTests
     }
 
     [Fact]
+    public void TheSceneLoadedAgainInTheSameRunRegistersItsScreensAndDialogs()
+    {
+        using (GameSession game = GameSession.InLobby())
+        {
+            // The scene is destroyed and built again; the game's statics stay, as in a scene reload.
+            UnityEngine.Object.Destroy(PlayerLoop.Roots.Single(root => root.name == "UI Root"));
+            game.Wait(0.1);
+            Scene.Build(GameSession.Address);
+            game.Until(() => ScreenManager.currentScreen == ScreenEnum.LoginScreen && ScreenManager.screenState == ScreenState.SHOWN);
+            PopUpManager.HideAllPopUps();
+            game.Click("SettingButton");
+            Assert.Equal("Sound On", GameSession.Text("LobbySettingDialog/SoundLabel"));
+        }
+    }
+
+    [Fact]
     public void MaintenanceStopsTheStartWithItsDialog()
     {
         using (GameSession game = new GameSession(false))
