@@ -1,4 +1,6 @@
 using UnityEngine;
+using System;
+using System.Security.Cryptography;
 
 /// <summary>
 /// Device-stored settings and login details. Every setter writes PlayerPrefs and calls Save at
@@ -36,7 +38,7 @@ public static class PlayerLocalData{
 		AvtarId=		PlayerPrefs.GetInt("AvatarId", 1);
 		PlayerName =	PlayerPrefs.GetString("PlayerName", string.Empty);
 		PlayerEmail =	PlayerPrefs.GetString("EMAIL", string.Empty);
-		PlayerPassword =	PlayerPrefs.GetString("PASSWORD", string.Empty);
+		playerPassword =	PlayerPrefs.GetString("PASSWORD", string.Empty);
 		PlayerId =		PlayerPrefs.GetString("PlayerId", string.Empty);
         dealerId =      PlayerPrefs.GetInt("DEALERID");
 		playerMobile =	PlayerPrefs.GetString("MOBILENUM");
@@ -206,6 +208,9 @@ public static class PlayerLocalData{
       }
    }
 
+	/// <summary>
+	/// Set with the password; only a salted hash of it is stored and read back, empty for none.
+	/// </summary>
 	public static string PlayerPassword
 	{
 		get
@@ -214,9 +219,40 @@ public static class PlayerLocalData{
 		}
 		set
 		{
-			PlayerPrefs.SetString("PASSWORD", value.ToString());
-			playerPassword = value;
+			byte[] salt = new byte[16];
+			using (RandomNumberGenerator random = RandomNumberGenerator.Create())
+			{
+				random.GetBytes(salt);
+			}
+			string hash = HashPassword(value.ToString(), salt);
+			PlayerPrefs.SetString("PASSWORD", hash);
+			playerPassword = hash;
 			PlayerPrefs.Save();
+		}
+	}
+
+	/// <summary>
+	/// Whether the password is the stored one; a stored value without a salt (none yet) is
+	/// compared as it is.
+	/// </summary>
+	public static bool IsPlayerPassword(string password)
+	{
+		if (playerPassword.IndexOf(':') < 0)
+		{
+			return password == playerPassword;
+		}
+		return HashPassword(password, Convert.FromBase64String(playerPassword.Split(':')[0])) == playerPassword;
+	}
+
+	static string HashPassword(string password, byte[] salt)
+	{
+		if (password.Length == 0)
+		{
+			return string.Empty;
+		}
+		using (Rfc2898DeriveBytes pbkdf2 = new Rfc2898DeriveBytes(password, salt, 100000, HashAlgorithmName.SHA256))
+		{
+			return Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(pbkdf2.GetBytes(32));
 		}
 	}
 

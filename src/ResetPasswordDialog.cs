@@ -46,8 +46,9 @@ public class ResetPasswordDialog : PopUpBase
   /// </summary>
   void ResetPassword()
   {
-    // Checks the old password on the client against the stored value before sending anything.
-    if (PlayerLocalData.PlayerPassword != oldPasswordLabel.value)
+    // Checks the old password on the client against the stored value before sending anything;
+    // it is sent along, so the server checks it too.
+    if (!PlayerLocalData.IsPlayerPassword(oldPasswordLabel.value))
     {
       statusLabel.gameObject.SetActive(true);
       statusLabel.text = "Current Password is incorrect";
@@ -60,6 +61,8 @@ public class ResetPasswordDialog : PopUpBase
     else
     {
       string newPassword = newPasswordLabel.value;
+      JsonObject resetRequest = JsonFactory.RestPassword(newPassword);
+      resetRequest.Add("oldPassword", oldPasswordLabel.value);
       loadingGo.SetActive(true);
       TeenPattiFactory.api.Request("connector.entryHandler.resetPassword", callback =>
       {
@@ -67,7 +70,9 @@ public class ResetPasswordDialog : PopUpBase
         bool isPasswordReset = bool.Parse(callback.GetField("status").ToString());
         if (isPasswordReset)
         {
-          // On success the session is dropped and the player must log in again.
+          // On success the new password is kept for the next check, the session is dropped and
+          // the player must log in again.
+          PlayerLocalData.PlayerPassword = newPassword;
           API.Disconnect();
           PopUpManager.HideAllPopUps();
           ScreenManager.ShowScreen(ScreenEnum.LoginScreen);
@@ -79,7 +84,7 @@ public class ResetPasswordDialog : PopUpBase
           statusLabel.text = callback.GetField("info").ToString();
         }
       }
-      , JsonFactory.RestPassword(newPassword), true);
+      , resetRequest, true);
     }
   }
 }

@@ -200,6 +200,7 @@ public class LobbyTests
     [Fact]
     public void ResetPasswordChecksTheCurrentAndRepeatedPasswordsThenSendsTheNewOne()
     {
+        string folder;
         using (GameSession game = ReturningPlayer())
         {
             game.Click("SettingButton");
@@ -227,6 +228,41 @@ public class LobbyTests
             game.Until(() => PopUpManager.CurrentOverlayedPopUps.Count == 0);
             Assert.Equal("abcd", Me.Password);
             Assert.Equal(ScreenEnum.LoginScreen, ScreenManager.currentScreen);
+            Assert.DoesNotContain("abcd", File.ReadAllText(Path.Combine(game.DataFolder, "playerprefs.json")));
+            folder = game.DataFolder;
+        }
+
+        // Logged in again, the password just set is the current one: the old one is refused, the new one lets the next in.
+        using (GameSession game = new GameSession(true, folder))
+        {
+            game.Until(() => ScreenManager.screenState == ScreenState.SHOWN && ScreenManager.currentScreen == ScreenEnum.LoginScreen);
+            game.Click("SettingButton");
+            game.Click("ChangePasswordBtn");
+            game.Type("newPasswordLabel", "efgh");
+            game.Type("confirmPasswordLabel", "efgh");
+            game.Click("ResetButton");
+            game.Until(() => GameSession.Text("ResetPasswordDialog/statusLabel") == "Current Password is incorrect");
+            game.Type("oldPasswordLabel", "abcd");
+            game.Click("ResetButton");
+            game.Until(() => PopUpManager.CurrentOverlayedPopUps.Count == 0);
+            Assert.Equal("efgh", Me.Password);
+        }
+    }
+
+    [Fact]
+    public void ResetPasswordIsRefusedByTheServerWithoutTheCurrentPassword()
+    {
+        using (GameSession game = ReturningPlayer())
+        {
+            // The password was set with an earlier client, which kept none on the device.
+            Me.Password = "abcd";
+            game.Click("SettingButton");
+            game.Click("ChangePasswordBtn");
+            game.Type("newPasswordLabel", "efgh");
+            game.Type("confirmPasswordLabel", "efgh");
+            game.Click("ResetButton");
+            game.Until(() => GameSession.Text("ResetPasswordDialog/statusLabel") == "Current Password is incorrect");
+            Assert.Equal("abcd", Me.Password);
         }
     }
 

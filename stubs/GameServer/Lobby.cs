@@ -132,7 +132,7 @@ namespace GameServerStandIn
                 case "updateProfile": return UpdateProfile(a, Obj(m, "updateProfile"));
                 case "changeName": return ChangeName(a, S(m, "newName"), S(m, "channelId"));
                 case "changeAvtarId": return ChangeAvatar(a, (int)L(m, "playerAvatarId"), S(m, "channelId"));
-                case "resetPassword": return ResetPassword(a, S(m, "newPassword"));
+                case "resetPassword": return ResetPassword(a, S(m, "oldPassword"), S(m, "newPassword"));
                 case "redeemAmount": return Redeem(a, L(m, "redeemAmount"));
                 case "getAllExistingTables": return AllRooms();
                 case "getChannelsOfRoom": return Channels(S(m, "tableReference"));
@@ -386,8 +386,12 @@ namespace GameServerStandIn
             return O("status", true, "info", "Avatar changed", "playerId", a.Token, "playerAvatarId", avatar, "channelId", channelId);
         }
 
-        JsonObject ResetPassword(Account a, string password)
+        JsonObject ResetPassword(Account a, string current, string password)
         {
+            if (current != a.Password)
+            {
+                return O("status", false, "info", "Current Password is incorrect", "playerId", a.Token);
+            }
             if (password == null || password.Length < 4)
             {
                 return O("status", false, "info", "The password needs at least 4 characters", "playerId", a.Token);
