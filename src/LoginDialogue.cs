@@ -64,8 +64,9 @@ public class LoginDialogue : PopUpBase
 
   void UpdateProfileRequest()
   {
+    string name = userNameInput.value;
     JsonObject data = new JsonObject();
-    data.Add("playerName", userNameInput.value);
+    data.Add("playerName", name);
     TeenPattiFactory.api.Request("connector.entryHandler.updateProfile", CallBackData =>
     {
       Debug.Log("Update Profile = " + CallBackData.ToString());
@@ -74,9 +75,8 @@ public class LoginDialogue : PopUpBase
       if (CallBackData["status"].ToString().ToLower() == "true")
       {
         Debug.Log("hide [popup here");
-        // Reads the input again inside the callback, so edits made while the request is pending
-        // are what gets stored.
-        ProfileData.playerName = userNameInput.value;
+        // Keeps the name that was sent, not edits made while the request was pending.
+        ProfileData.playerName = name;
         TeenPattiEvents.TriggerOnUpdatePlayerName();
         PopUpManager.HideOverlayedPopUp(PopUpType.LoginDialog, true);
 

@@ -220,11 +220,11 @@ public class LoginScreen : AbstractScreen
                                              // When the field is empty, result stays empty and the
                                              // later check against string.IsNullOrEmpty(result)
                                              // sends the flow straight to login.
-                                             if (!string.IsNullOrEmpty(responseUpdate.GetField("result").ToString()))
+                                             if (responseUpdate.ContainsKey("result") && !string.IsNullOrEmpty(responseUpdate.GetField("result").ToString()))
                                              {
                                                  result = responseUpdate.GetField("result").ToString();
                                              }
-                                             JsonObject reUpdate = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(result);
+                                             JsonObject reUpdate = string.IsNullOrEmpty(result) ? null : (JsonObject)SimpleJson.SimpleJson.DeserializeObject(result);
                                              if (!string.IsNullOrEmpty(result) && reUpdate.ContainsKey("updateRequired"))
                                              {
                                                  //Update available

@@ -26,7 +26,7 @@ public static class PlayerLocalData{
 
 	/// <summary>
 	/// Runs once, before the first access to any member. Missing keys fall back as follows: sound,
-	/// vibration and SFX on; avatar 1; strings empty; dealer id and quit count 0.
+	/// vibration and SFX on; chat off; avatar 1; strings empty; dealer id and quit count 0.
 	/// </summary>
 	static PlayerLocalData()
 	{
@@ -35,6 +35,7 @@ public static class PlayerLocalData{
 		Soundtoggle	=	PlayerPrefs.GetInt("SOUND", 1) > 0 ? true :false;
 		Vibratetoggle =	PlayerPrefs.GetInt("VIBRATION", 1) > 0 ? true :false;
 		Sfxtoggle =	PlayerPrefs.GetInt("SFXs", 1) > 0 ? true :false;
+		Chattoggle =	PlayerPrefs.GetInt("CHAT", 0) > 0 ? true :false;
 		AvtarId=		PlayerPrefs.GetInt("AvatarId", 1);
 		PlayerName =	PlayerPrefs.GetString("PlayerName", string.Empty);
 		PlayerEmail =	PlayerPrefs.GetString("EMAIL", string.Empty);

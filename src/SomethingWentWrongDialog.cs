@@ -50,7 +50,7 @@ public class SomethingWentWrongDialog : PopUpBase
             twoBtns.SetActive(false);
             oneBtn.SetActive(true);
         }
-        else if (data == "Agent")
+        else if (data != null && data.ToString() == "Agent")
         {
             currentdata = data;
             route = data.ToString();

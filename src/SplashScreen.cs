@@ -104,13 +104,13 @@ public class SplashScreen : AbstractScreen
                 progressBar.value = 0.5f;
                 SimpleJson.JsonObject dynamicData = (SimpleJson.JsonObject)SimpleJson.SimpleJson.DeserializeObject(callbackUpdate);
                 string result = string.Empty;
-                if (!string.IsNullOrEmpty(dynamicData.GetField("result").ToString()))
+                if (dynamicData.ContainsKey("result") && !string.IsNullOrEmpty(dynamicData.GetField("result").ToString()))
                 {
                     result = dynamicData.GetField("result").ToString();
                 }
                 // The "result" field holds its own JSON string, so it is parsed a second time
                 // here.
-                SimpleJson.JsonObject dynamic = (SimpleJson.JsonObject)SimpleJson.SimpleJson.DeserializeObject(result);
+                SimpleJson.JsonObject dynamic = string.IsNullOrEmpty(result) ? null : (SimpleJson.JsonObject)SimpleJson.SimpleJson.DeserializeObject(result);
                 if (!string.IsNullOrEmpty(result))
                 {
                     if (dynamic.ContainsKey("updateRequired"))

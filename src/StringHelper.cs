@@ -24,7 +24,7 @@ public static class StringHelper
 			
 			if(num >= posb)
 			{
-				res = num/posb  +"";
+				res = (num/posb).ToString(CultureInfo.InvariantCulture);
 				
 				if(res.Contains("."))
 				{

@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Loader;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The engine stand-in running the project's Timer, ScreenManager, PopUpManager and PlayerLocalData.</summary>
+/// <summary>The engine stand-in running the project's Timer, ScreenManager, PopUpManager, PlayerLocalData and StringHelper.</summary>
 public class EngineTests
 {
     public EngineTests()
@@ -163,6 +164,22 @@ public class EngineTests
         {
             PlayerLoop.Reset();
             Directory.Delete(folder, true);
+        }
+    }
+
+    [Fact]
+    public void KmbStringsCutTheSameOnADeviceWithCommaDecimals()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Assert.Equal("1.23M", StringHelper.GetKMBString(1234567));
+            Assert.Equal("1.5K", StringHelper.GetKMBString(1500));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
         }
     }
 }

@@ -43,6 +43,18 @@ public class StartTests
     }
 
     [Fact]
+    public void WithNoVersionOnRecordTheEmptyUpdateResultGoesOnToTheLobby()
+    {
+        using (GameSession game = new GameSession(false))
+        {
+            GameSession.Server.LatestVersion = 0;
+            Scene.Build(GameSession.Address);
+            game.Until(() => ScreenManager.currentScreen == ScreenEnum.LoginScreen);
+            Assert.Empty(PlayerLoop.Exceptions);
+        }
+    }
+
+    [Fact]
     public void WithTheServerDownTheNoInternetDialogShowsAndRetryTriesAgain()
     {
         using (GameSession game = new GameSession(false))

@@ -38,7 +38,7 @@ namespace GameServerStandIn
         public Action<string> Log { get; set; }
         /// <summary>What /getGameState answers; "Running" lets the client in.</summary>
         public string GameState { get; set; }
-        /// <summary>The newest client version; /isUpdateRequired compares the posted one with it.</summary>
+        /// <summary>The newest client version; /isUpdateRequired compares the posted one with it (0: none on record, an empty result).</summary>
         public int LatestVersion { get; set; }
         /// <summary>Pauses of a hand, in seconds; tests may shorten them.</summary>
         public double StartSeconds { get; set; }
@@ -522,7 +522,7 @@ namespace GameServerStandIn
                         }
                         bool required = posted < LatestVersion;
                         JsonObject result = O("updateRequired", required, "latestVersion", LatestVersion, "versionNo", posted, "platform", platform);
-                        return O("status", true, "info", required ? "Update required" : "Up to date", "result", Text(result));
+                        return O("status", true, "info", required ? "Update required" : "Up to date", "result", LatestVersion > 0 ? Text(result) : "");
                     }
                 case "appUser":
                     {
