@@ -91,7 +91,7 @@ public class InGameTopUpDialog : PopUpBase
     public decimal getCoinValue(float sliderposition)
     {
         if (boot != 0)
-            return (decimal)(boot * (Mathf.Round(sliderposition * 100) / 100) * slider.numberOfSteps);
+            return (decimal)(boot * Mathf.Round(sliderposition * slider.numberOfSteps));
         else
             return (decimal)(Mathf.Round(sliderposition * 100) / 100 * (float)ProfileData.playerChips);
     }

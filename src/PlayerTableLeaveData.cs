@@ -6,15 +6,15 @@ public class PlayerTableLeaveData
 	public string playerId;
 	public string channelID;
 	/// <summary>
-	/// Only channelId and playerId are read; the sample reply carries no channelId, and a reply
-	/// without one throws.
+	/// Only channelId and playerId are read; the usual reply, as in the sample, carries no
+	/// channelId, and channelID is then null.
 	/// </summary>
 	public PlayerTableLeaveData(string playerLeaveData)
 	{
 		SimpleJson.JsonObject objj = SimpleJson.SimpleJson.Parse (playerLeaveData);
 
 		playerId = objj.GetField ("playerId").ToString ();
-		channelID = objj.GetField ("channelId").ToString ();
+		channelID = objj.HasField ("channelId") ? objj.GetField ("channelId").ToString () : null;
 	}
 
 }

@@ -430,9 +430,11 @@ public class PlayerView : MonoBehaviour {
 	private void OnLeave (string token, bool isStandUp)
 	{
 		// For the local user, leaving returns to the room screen; standing up keeps the table open
-		// and only hides the timer.
+		// and only hides the timer. Only the local user's own seat drops its player.
 		if (token == ProfileData.playerId){
-			player = null;
+			if (player != null && player.playerId == token) {
+				player = null;
+			}
 			if(!isStandUp)
 			{
 				ScreenManager.ShowScreen(ScreenEnum.RoomScreen);
@@ -597,9 +599,9 @@ public class PlayerView : MonoBehaviour {
 	{
 		GamePlayScreen.Instance.userWinLable.SetActive (false);
 		opponetWinLable.SetActive(false);
-		// && binds tighter than ||, so this is true when the seat has a player not at rotated
-		// position 3, or when the local user is not seated at all.
-		if (player != null && player.playerRotatedPos != 3 || TeenPattiFactory.game.mySittedPlayer == null) {
+		// True when the seat has a player who is not at rotated position 3, or who is there while
+		// the local user is not seated at all.
+		if (player != null && (player.playerRotatedPos != 3 || TeenPattiFactory.game.mySittedPlayer == null)) {
 			playerLastChaalUI.SetActive (true);
 			playerLastChaalUI.transform.FindChild("PlayerAmount_Label").GetComponent<UILabel>().text =  player.amountOnTable.ToString();
 		} else {
@@ -622,6 +624,7 @@ public class PlayerView : MonoBehaviour {
 		if (player != null && player.playerId == chat.playerToken) {
 			chatPopUP.SetActive (true);
 			chatPopUP.transform.FindChild ("Text_Label").GetComponent<UILabel> ().text = chat.text;
+			CancelInvoke ("DeactivateChatPopUp");
 			Invoke ("DeactivateChatPopUp", 7.0f);
 		}
 	}

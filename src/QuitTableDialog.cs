@@ -6,7 +6,7 @@ public class QuitTableDialog : PopUpBase
   public UILabel headingLbl;
 
   /// <summary>
-  /// Never reset, so once set, later plain quits from this instance still sit out.
+  /// Set on each show: true for a sit-out, false for a plain quit.
   /// </summary>
   bool isSitOut;
 
@@ -22,6 +22,7 @@ public class QuitTableDialog : PopUpBase
     {
       contentLbl.text = "Are you sure you want to quit the room?";
       headingLbl.text = "QUIT TABLE";
+      isSitOut = false;
     }
   }
 

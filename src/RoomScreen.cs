@@ -23,6 +23,7 @@ public class RoomScreen : AbstractScreen
     private TableData tableData;
     private JoinTable joinTable;
     private bool isButtonPresses = true;
+    private Timer subscribedTimer;
     #endregion
     #region Show
     private void ProfilePicChanged(string playerId, int avatarId)
@@ -39,11 +40,12 @@ public class RoomScreen : AbstractScreen
         TeenPattiEvents.OnTopUp += OnTopUp;
         TeenPattiEvents.OnRedeemRejected += OnRedeemRejected;
         TeenPattiEvents.PlayerTurnNotifyEvent += OnTurnNotification;
-        // The timer exists only once a game is registered; the same check guards the removal in
-        // OnHide.
+        // The timer exists only once a game is registered. It is kept so that OnHide removes the
+        // handler from this timer even if the current game changes first.
         if (TeenPattiFactory.GameDataMap.Count > 0)
         {
-            TeenPattiFactory.game.timerObj.TimerEvent += OnTimerHandle;
+            subscribedTimer = TeenPattiFactory.game.timerObj;
+            subscribedTimer.TimerEvent += OnTimerHandle;
         }
         if (loadingGO.activeSelf)
         {
@@ -137,9 +139,10 @@ public class RoomScreen : AbstractScreen
         TeenPattiEvents.OnLeave -= HandleOnLeave;
         TeenPattiEvents.OnCoinsUpdate -= OnCoinsUpdate;
         TeenPattiEvents.OnCalledDailyHourlyBonus -= OnCalledDailyHourlyBonus;
-        if (TeenPattiFactory.GameDataMap.Count > 0)
+        if (subscribedTimer != null)
         {
-            TeenPattiFactory.game.timerObj.TimerEvent -= OnTimerHandle;
+            subscribedTimer.TimerEvent -= OnTimerHandle;
+            subscribedTimer = null;
         }
 
         // Room rows are rebuilt on each show, so the old ones are destroyed at once here. Deferred
@@ -342,6 +345,7 @@ public class RoomScreen : AbstractScreen
             }
             else
             {
+                isButtonPresses = false;
                 loadingGO.SetActive(false);
             }
 
@@ -356,12 +360,17 @@ public class RoomScreen : AbstractScreen
             Debug.Log(callbacks);
             if (((object)callbacks["status"]).ToString().ToLower() == "true")
             {
-                // A new game is recorded only when none exists yet; otherwise the screen opens on
-                // the existing game.
-                if (TeenPattiFactory.GameDataMap.Count == 0)
+                // A new game is recorded only when this table has none yet; otherwise the screen
+                // opens on this table's existing game.
+                string channelId = ((object)callbacks["channelId"]).ToString();
+                if (!TeenPattiFactory.GameDataMap.ContainsKey(channelId))
                 {
                     joinTable = new JoinTable(callbacks.ToString());
                     TeenPattiFactory.AddNewGame(joinTable, data, table);
+                }
+                else
+                {
+                    TeenPattiFactory.SetCurrentGame(channelId);
                 }
                 AnalyticsManager.Instance.startTime = DateTime.Now;
                 ScreenManager.ShowScreen(ScreenEnum.GamePlayScreen, null, null, true);

@@ -26,9 +26,10 @@ public class TopUpDialog : PopUpBase
 
     public override void OnShow(object data = null)
     {
-        // str is only set in the BANKRUPT and seat branches, so the REDEEM and "Buy Into Game"
-        // paths keep the last value and Cancel acts on it.
+        // str is cleared on each show and set to "BANKRUPT" only in the BANKRUPT branch, which
+        // Cancel acts on.
         banckrupt = false;
+        str = string.Empty;
         if (data != null && data.ToString() == "BANKRUPT")
         {
             boot = TeenPattiFactory.game.roomObj.bootAmount;
@@ -158,14 +159,14 @@ public class TopUpDialog : PopUpBase
     }
 
     /// <summary>
-    /// Position is rounded to 2 decimals. Buy-in: boot * pos * steps, e.g. 100 * 0.25 * 50 = 1250.
-    /// Redeem: pos * chips, e.g. 0.3 * 2000 = 600.
+    /// Buy-in: boot * pos * steps, rounded to whole boots, e.g. 100 * 0.3 * 50 = 1500.
+    /// Redeem: pos, rounded to 2 decimals, * chips, e.g. 0.3 * 2000 = 600.
     /// </summary>
     public decimal getCoinValue(float sliderposition)
     {
         if (boot != 0)
         {
-            return (decimal)((boot * (Mathf.Round(sliderposition * 100) / 100)) * slider.numberOfSteps);
+            return (decimal)(boot * Mathf.Round(sliderposition * slider.numberOfSteps));
         }
         else
         {

@@ -67,6 +67,14 @@ public class ReplyParserTests
     }
 
     [Fact]
+    public void PlayerTableLeaveDataReadsTheUsualLeaveReplyWithoutAChannel()
+    {
+        PlayerTableLeaveData data = new PlayerTableLeaveData("{\"status\":true,\"info\":\"leave Successful\",\"playerId\":\"tok-1\"}");
+        Assert.Equal("tok-1", data.playerId);
+        Assert.Null(data.channelID);
+    }
+
+    [Fact]
     public void MultipleLoginDataReadsCodeAndInfo()
     {
         MultipleLoginData data = new MultipleLoginData("{\"status\":true,\"code\":5002,\"info\":\"You are already logged in\"}");

@@ -95,6 +95,21 @@ public class RoomTests
     }
 
     [Fact]
+    public void PlayStillJoinsAfterATableLookupTheServerRefused()
+    {
+        using (GameSession game = Tables.InRooms())
+        {
+            // Silver is closed on the server after the list was shown, so its table lookup is refused.
+            GameSession.Server.Tables.First(t => t.Id == "channel-silver-1").Room.Id = "room-silver-closed";
+            game.Click("Play_Button#2");
+            game.Until(() => !GameSession.Find("RoomScreen").GetComponent<RoomScreen>().loadingGO.activeSelf);
+            Assert.Equal(ScreenEnum.RoomScreen, ScreenManager.currentScreen);
+            Tables.Join(game);
+            Assert.Equal("channel-bronze-1", TeenPattiFactory.currentChannelID);
+        }
+    }
+
+    [Fact]
     public void JoinRefusedForTooFewCoinsShowsTheServersReasonAndAddsNoGame()
     {
         using (GameSession game = Tables.InRooms())
@@ -129,6 +144,28 @@ public class RoomTests
             game.Until(() => ScreenManager.currentScreen == ScreenEnum.GamePlayScreen);
             Assert.Equal("channel-bronze-1", TeenPattiFactory.currentChannelID);
             Assert.NotNull(TeenPattiFactory.game.mySittedPlayer);
+        }
+    }
+
+    [Fact]
+    public void WhereTheServerAllowsTwoTablesPlayAddsTheSecondAndBothGetButtons()
+    {
+        using (GameSession game = Tables.InRooms())
+        {
+            GameSession.Server.TablesPerPlayer = 2;
+            Tables.BackToRoomsSeated(game);
+            game.Until(() => PopUpManager.CurrentOverlayedPopUps.Count == 0);
+            Tables.Join(game, 2);
+            Assert.Equal(new[] { "channel-bronze-1", "channel-silver-1" }, TeenPattiFactory.GameDataMap.Keys.ToArray());
+            Assert.Equal("channel-silver-1", TeenPattiFactory.currentChannelID);
+            // Seated at Silver too (with coins for it), back in the rooms each table has its button.
+            GameSession.Server.Accounts[PlayerLocalData.PlayerToken].Coins += 1000;
+            Tables.Sit(game);
+            game.Click("BackButton");
+            game.Click("BackToRoomBtn");
+            game.Until(() => ScreenManager.currentScreen == ScreenEnum.RoomScreen && GameSession.IsOpen(PopUpType.PlayerWinLoseDialog));
+            Assert.Equal("Bronze*Table 1", GameSession.Text("1_RoomBtn/PlayerRoomName_Label"));
+            Assert.Equal("Silver*Table 1", GameSession.Text("2_RoomBtn/PlayerRoomName_Label"));
         }
     }
 

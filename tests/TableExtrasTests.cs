@@ -121,6 +121,33 @@ public class TableExtrasTests
             game.Click("ResumeGame_Btn");
             game.Until(() => !MySeat().OnBreak && TeenPattiFactory.game.mySittedPlayer.playerState == PlayerState.NONE);
             Assert.False(table.resumeGameBtn.activeSelf);
+            // The same dialog then asked to quit the table leaves it.
+            game.Until(() => PopUpManager.CurrentOverlayedPopUps.Count == 0);
+            PlayerLoop.PressKey(KeyCode.Escape);
+            game.Until(() => GameSession.Text("QuitTableDialog/headingLbl") == "QUIT TABLE");
+            game.Click("YesBtn");
+            game.Until(() => ScreenManager.currentScreen == ScreenEnum.RoomScreen && TeenPattiFactory.GameDataMap.Count == 0);
+            Assert.Null(MySeat());
+        }
+    }
+
+    [Fact]
+    public void BuyInDialogShownAfterABankruptOneCancelsWithoutLeaving()
+    {
+        using (GameSession game = Seated())
+        {
+            // Nothing in the game opens this dialog yet; the test opens and closes it as a caller would.
+            PopUpManager.ShowOverlayedPopUp(PopUpType.BuyInGameDialogue, true, null, "BANKRUPT");
+            game.Until(() => GameSession.Text("BuyInGameDialogue/updatedcointext") == "10000");
+            PopUpManager.HideOverlayedPopUp(PopUpType.BuyInGameDialogue);
+            game.Until(() => PopUpManager.CurrentOverlayedPopUps.Count == 0);
+            PopUpManager.ShowOverlayedPopUp(PopUpType.BuyInGameDialogue, true, null, "Buy Into Game");
+            game.Until(() => GameSession.IsOpen(PopUpType.BuyInGameDialogue));
+            game.Click("Cancel_Button");
+            game.Until(() => PopUpManager.CurrentOverlayedPopUps.Count == 0);
+            game.Wait(0.5);
+            Assert.Equal(ScreenEnum.GamePlayScreen, ScreenManager.currentScreen);
+            Assert.NotNull(MySeat());
         }
     }
 

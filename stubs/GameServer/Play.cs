@@ -86,7 +86,7 @@ namespace GameServerStandIn
         JsonObject JoinChannel(Account a, Table t)
         {
             Table seated = tables.FirstOrDefault(x => x != t && x.SeatOf(a.Token) != null);
-            if (seated != null)
+            if (seated != null && tables.Count(x => x != t && x.SeatOf(a.Token) != null) >= TablesPerPlayer)
             {
                 return O("status", false, "info", "You are already playing on " + seated.Name + ". Rejoin that table?",
                     "channelId", seated.Id, "roomId", seated.Room.Id);
@@ -123,7 +123,7 @@ namespace GameServerStandIn
             {
                 return TableFail(t, t.SeatOf(a.Token), "You are already seated at this table");
             }
-            if (tables.Any(x => x.SeatOf(a.Token) != null))
+            if (tables.Count(x => x.SeatOf(a.Token) != null) >= TablesPerPlayer)
             {
                 return TableFail(t, null, "You are already seated at another table");
             }
@@ -256,8 +256,7 @@ namespace GameServerStandIn
                 a.Watching.Remove(t);
             }
             PushCoins(a);
-            return O("status", true, "info", isStandUp ? "Stand up Successful" : "leave Successful", "playerId", a.Token,
-                "channelId", t.Id, "isStandUp", isStandUp, "coins", a.Coins);
+            return O("status", true, "info", isStandUp ? "Stand up Successful" : "leave Successful", "playerId", a.Token);
         }
 
         void Unseat(Table t, Seat s, bool isStandUp, bool standupRoute)

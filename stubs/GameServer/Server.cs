@@ -48,6 +48,8 @@ namespace GameServerStandIn
         public int TurnSeconds { get; set; }
         /// <summary>How long a disconnected player's seat waits for a reconnect before it is freed.</summary>
         public double SeatGraceSeconds { get; set; }
+        /// <summary>How many tables a player may play at at once; joining or sitting at one more is refused.</summary>
+        public int TablesPerPlayer { get; set; }
         public Random Rng { get; set; }
 
         readonly object gate = new object();
@@ -71,6 +73,7 @@ namespace GameServerStandIn
             NextHandSeconds = 6;
             TurnSeconds = 20;
             SeatGraceSeconds = 30;
+            TablesPerPlayer = 1;
             Rng = new Random();
             CreateRooms();
         }
