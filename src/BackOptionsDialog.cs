@@ -49,7 +49,9 @@ public class BackOptionsDialog : PopUpBase {
 
 			if(TeenPattiFactory.game.mySittedPlayer!=null)
 			{
-				this.StopCoroutine("GamePlayScreen.Instance.Winner_LooserAnimation");
+				if (GamePlayScreen.Instance.winnerAnimation != null) {
+					GamePlayScreen.Instance.StopCoroutine(GamePlayScreen.Instance.winnerAnimation);
+				}
 				
 				GamePlayScreen.Instance.DestroyInstantiatedPotContainer();
 			}
@@ -59,7 +61,9 @@ public class BackOptionsDialog : PopUpBase {
 		case "StandUpBbtn":
 			if(TeenPattiFactory.game.mySittedPlayer!=null)
 			{
-				this.StopCoroutine("GamePlayScreen.Instance.Winner_LooserAnimation");
+				if (GamePlayScreen.Instance.winnerAnimation != null) {
+					GamePlayScreen.Instance.StopCoroutine(GamePlayScreen.Instance.winnerAnimation);
+				}
 				
 				GamePlayScreen.Instance.DestroyInstantiatedPotContainer();
 			}

@@ -67,6 +67,8 @@ public class ChatDialog : PopUpBase
         {
             _go = Instantiate(senderPrefab) as GameObject;
             _go.gameObject.GetComponentInChildren<UILabel>().text ="Me:"+ chat.text;
+            ChatInputLabel.text = "Custom Text";
+            ChatInputLabel.transform.parent.GetComponent<UIInput>().value = string.Empty;
         }
         else
         {
@@ -78,8 +80,6 @@ public class ChatDialog : PopUpBase
             _go.transform.localPosition = new Vector3(60, -232, 0);
             _go.transform.localScale = new Vector3(1, 1, 1);
             MsgGrid.gameObject.GetComponent<UIGrid>().enabled = true;
-            ChatInputLabel.text = "Custom Text";
-            ChatInputLabel.transform.parent.GetComponent<UIInput>().value = string.Empty;
              if (MsgGrid.transform.childCount > chatCount)
             {
                 Destroy(MsgGrid.transform.GetChild(0).gameObject);

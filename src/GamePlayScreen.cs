@@ -54,6 +54,8 @@ public class GamePlayScreen : AbstractScreen
 	private string sideShowResponderID;
 	private decimal newPotAmount;
 	private int timer = 5;
+	private Coroutine sideShowRequestTimer;
+	public Coroutine winnerAnimation;
 	PlayerState PrevState;
 	public bool SideShowEnable {
 		get { return sideShowEnable; }
@@ -303,7 +305,9 @@ public class GamePlayScreen : AbstractScreen
 			{
 				TweenPositionAnim (ChaalUI, 1f, new Vector3 (0f, -138f, 0f), Vector3.zero);
 				ActivateMoveBtns (true);
-				StopCoroutine("StartSideShowRequestTimer");
+				if (sideShowRequestTimer != null) {
+					StopCoroutine(sideShowRequestTimer);
+				}
 				sideShowResponderID = null;
 			}
 		}
@@ -373,7 +377,6 @@ public class GamePlayScreen : AbstractScreen
 				if (playerid == ProfileData.playerId && TeenPattiFactory.game.mySittedPlayer != null) {
 					resumeGameBtn.SetActive (true);
 					sitOutBtn.SetActive (false);
-					break;
 				}	
 			}	 
 		}
@@ -452,7 +455,7 @@ public class GamePlayScreen : AbstractScreen
 
 		tipBtn.SetActive (false);
 		sideShowEnable = false;
-		StartCoroutine (Winner_LooserAnimation (winnerId, amt));
+		winnerAnimation = StartCoroutine (Winner_LooserAnimation (winnerId, amt));
 
 
 	}
@@ -960,7 +963,7 @@ public class GamePlayScreen : AbstractScreen
 				currentMove = MoveType.SIDE_SHOW;
 				// Starts the side-show countdown (timer is 5, so about 6 s). When it runs out, a
 				// denial is sent for the stored responder, if one is set.
-				StartCoroutine(StartSideShowRequestTimer(timer));
+				sideShowRequestTimer = StartCoroutine(StartSideShowRequestTimer(timer));
 				TeenPattiFactory.game.joinTable.gamedata.lastChaalAmt = decimal.Parse (betAmount.text);
 				ChaalUI.transform.FindChild("DeActiveSideShowButton").gameObject.SetActive(true);
 				ChaalUI.transform.FindChild("SideShowButton").gameObject.SetActive(false);

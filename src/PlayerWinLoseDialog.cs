@@ -15,7 +15,7 @@ public class PlayerWinLoseDialog : PopUpBase
 		{
 			// The sign is dropped here, e.g. sit 500 and leave 350 gives -150 and reads "You have
 			// Lost 150 Chips".
-			content.text = "You have Lost "+ Mathf.Abs((float)difference).ToString() +" Chips";
+			content.text = "You have Lost "+ (-difference).ToString() +" Chips";
 		}
 	}
 

@@ -7,7 +7,7 @@ using UnityEngine;
 /// <summary>
 /// Client-side state for one joined table. Each server broadcast is checked against this table's
 /// channel before it changes players, pots or the turn. UI events fire only while the gameplay
-/// screen is active, so a table kept in the background still stays in step.
+/// screen shows this table, so a table kept in the background still stays in step.
 /// </summary>
 public class TeenPattiGamePlay
 {
@@ -287,6 +287,10 @@ public class TeenPattiGamePlay
 	{
 		try
 		{
+			if (!VerifyChannel(obj))
+			{
+				return;
+			}
 			string message = obj.GetField("message").ToString();
 			string requesterId = obj.GetField("requesterId").ToString();
 			string responderId = obj.GetField("responderId").ToString();
@@ -325,7 +329,7 @@ public class TeenPattiGamePlay
 			// Keeps the server's side-show parameters so that RequestAcceptDenial can echo them
 			// back in its response.
 			sideShowJsonObj = (JsonObject)obj.GetField("params");
-			if (VerifyChannel(obj) && VerifyCurrentChannel(obj))
+			if (VerifyCurrentChannel(obj))
 			{
 				TeenPattiEvents.TriggerOnSideShowStatus(message, requesterId, responderId, statusJson);
 			}
@@ -356,7 +360,7 @@ public class TeenPattiGamePlay
 				}
 				else
 				{
-					MoveRequest(MoveType.SIDESHOWCHAAL, TeenPattiFactory.game.joinTable.gamedata.lastChaalAmt);
+					MoveRequest(MoveType.SIDESHOWCHAAL, joinTable.gamedata.lastChaalAmt);
 				}
 				if (VerifyCurrentChannel(obj))
 				{
@@ -384,14 +388,14 @@ public class TeenPattiGamePlay
 	{
 		try
 		{
-			// Both lists are cleared even for another channel's message, so they describe only the
-			// latest message.
-			inActivePlayerList.Clear();
-			sitOutPlayerList.Clear();
 			if (!VerifyChannel(jsonObj))
 			{
 				return;
 			}
+			// Both lists are cleared for each of this table's messages, so they describe only the
+			// latest one.
+			inActivePlayerList.Clear();
+			sitOutPlayerList.Clear();
 			Debug.Log(jsonObj.ToString());
 			JsonArray inactiveArray = SimpleJson.SimpleJson.ParseArray(jsonObj.GetField("inactivePlayers").ToString());
 			JsonArray sitOutArray = SimpleJson.SimpleJson.ParseArray(jsonObj.GetField("sitoutPlayers").ToString());
@@ -403,9 +407,11 @@ public class TeenPattiGamePlay
 			for (int j = 0; j < sitOutArray.Count; j++)
 			{
 				string playerId = sitOutArray[j].ToString();
-				// Every sit-out id must be seated, or the indexer throws and the catch drops the
-				// remaining ids.
-				joinTable.players[playerId].playerState = PlayerState.ONBREAK;
+				// Sit-out ids that are not seated here get no state.
+				if (joinTable.players.ContainsKey(playerId))
+				{
+					joinTable.players[playerId].playerState = PlayerState.ONBREAK;
+				}
 				if (playerId == ProfileData.playerId && joinTable.players.ContainsKey(playerId))
 				{
 					TeenPattiFactory.game.mySittedPlayer.sitOutState = SitOutState.SITOUT;
@@ -463,12 +469,13 @@ public class TeenPattiGamePlay
 	}
 
 	/// <summary>
-	/// Passes only when the message is for this table and the gameplay screen is showing. Handlers
-	/// update model state after VerifyChannel alone, but raise UI events only after this check.
+	/// Passes only when the message is for this table, this table is the factory's current game and
+	/// the gameplay screen is showing. Handlers update model state after VerifyChannel alone, but
+	/// raise UI events only after this check.
 	/// </summary>
 	private bool VerifyCurrentChannel(JsonObject jsonObj)
 	{
-		return GamePlayScreen.Instance.gameObject.activeSelf && joinTable.channelid == jsonObj["channelId"].ToString();
+		return GamePlayScreen.Instance.gameObject.activeSelf && TeenPattiFactory.currentChannelID == joinTable.channelid && joinTable.channelid == jsonObj["channelId"].ToString();
 	}
 
 	private void OnSitHandler(JsonObject jsonObj)
@@ -484,7 +491,10 @@ public class TeenPattiGamePlay
 				Player player = new Player(jsonObj.ToString());
 				player.amountOnTable = amountOnTable;
 				AddNewPlayer(player);
-				TeenPattiEvents.TriggerOnSit(player);
+				if (VerifyCurrentChannel(jsonObj))
+				{
+					TeenPattiEvents.TriggerOnSit(player);
+				}
 			}
 		}
 		catch (Exception)
@@ -704,8 +714,8 @@ public class TeenPattiGamePlay
 				return;
 			}
 			// If the leaving player held the turn, their running turn timer is stopped before the
-			// turn moves on.
-			if (playerId == joinTable.gamedata.currentplayerId)
+			// turn moves on. The timer is the shown table's, so only the current game stops it.
+			if (playerId == joinTable.gamedata.currentplayerId && TeenPattiFactory.currentChannelID == joinTable.channelid)
 			{
 				timerObj.FireEmergencyEvent();
 			}
@@ -758,7 +768,7 @@ public class TeenPattiGamePlay
 			if (VerifyChannel(jsonObj))
 			{
 				string playerId = jsonObj["playerId"].ToString();
-				if (playerId == joinTable.gamedata.currentplayerId)
+				if (playerId == joinTable.gamedata.currentplayerId && TeenPattiFactory.currentChannelID == joinTable.channelid)
 				{
 					timerObj.FireEmergencyEvent();
 				}
@@ -866,7 +876,10 @@ public class TeenPattiGamePlay
 				// WAITING makes any repeat of the same message a no-op.
 				if (joinTable.gamedata.gamestate == GameState.GAMEISON || joinTable.gamedata.gamestate == GameState.CARDTOBEDISTRIB)
 				{
-					timerObj.FireEmergencyEvent();
+					if (TeenPattiFactory.currentChannelID == joinTable.channelid)
+					{
+						timerObj.FireEmergencyEvent();
+					}
 					joinTable.gamedata.gamestate = GameState.WAITING;
 					JsonArray winnerArray = SimpleJson.SimpleJson.ParseArray(jsonObj["winnerPlayers"].ToString());
 					Winner_LooserCards(winnerArray, jsonObj, gameEndingType);
@@ -929,17 +942,16 @@ public class TeenPattiGamePlay
 			JsonObject turnData = SimpleJson.SimpleJson.Parse(jsonObj.ToString());
 			string channelId = turnData.GetField("channelId").ToString();
 			decimal buyInAmount = decimal.Parse(jsonObj["buyInAmount"].ToString());
-			isShowCards = bool.Parse(jsonObj["showCard"].ToString());
-			// This runs before the channel check. It compares against the turn holder stored
-			// before this message updates currentplayerId, so it reacts to the player whose move
-			// was just reported.
-			if (joinTable.gamedata.currentplayerId == ProfileData.playerId && isShowCards)
-			{
-				CardSeenRequest(null);
-			}
 			if (!VerifyChannel(jsonObj))
 			{
 				return;
+			}
+			isShowCards = bool.Parse(jsonObj["showCard"].ToString());
+			// This compares against the turn holder stored before this message updates
+			// currentplayerId, so it reacts to the player whose move was just reported.
+			if (joinTable.gamedata.currentplayerId == ProfileData.playerId && isShowCards)
+			{
+				CardSeenRequest(null);
 			}
 			Debug.Log("OnTurnHandler = " + jsonObj);
 			string nextPlayerId = turnData.GetField("nextPlayerMove").ToString();
@@ -954,7 +966,10 @@ public class TeenPattiGamePlay
 			else
 			{
 				joinTable.gamedata.currentplayerId = nextPlayerId;
-				timerObj.FireEmergencyEvent();
+				if (TeenPattiFactory.currentChannelID == joinTable.channelid)
+				{
+					timerObj.FireEmergencyEvent();
+				}
 			}
 			string playerId = turnData.GetField("playerId").ToString();
 			joinTable.players[playerId].amountOnTable = buyInAmount;
@@ -1043,11 +1058,15 @@ public class TeenPattiGamePlay
 	}
 
 	/// <summary>
-	/// Goes through the factory's current game timer, not necessarily this instance's, and resets
-	/// it to a full turn before starting.
+	/// Goes through the factory's current game timer and resets it to a full turn before starting.
+	/// That timer is the shown table's, so a table that is not the current game leaves it alone.
 	/// </summary>
 	public void StartTimer()
 	{
+		if (TeenPattiFactory.currentChannelID != joinTable.channelid)
+		{
+			return;
+		}
 		TeenPattiFactory.game.timerObj.Reset();
 		TeenPattiFactory.game.timerObj.TimerRunning = true;
 		TeenPattiFactory.game.timerObj.TimerTicking = true;

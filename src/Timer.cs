@@ -100,9 +100,8 @@ public class Timer : MonoBehaviour {
 			this.time = time;
 		}
 
-		// This uses the parameter, not the value just set, so with isTimeRemaining the countdown
-		// starts from the passed time.
-		tempTime = time;
+		// With isTimeRemaining the countdown starts from the remaining extra time just set.
+		tempTime = this.time;
 		this.tick = tick;
 		tempTick = tick;
 	}

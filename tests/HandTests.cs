@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -55,6 +56,24 @@ public class HandTests
         GameSession.Server.Rng = new System.Random(seed);
         game.Click("Seat_2/SitHere_Container");
         game.Until(() => Me != null);
+        return game;
+    }
+
+    /// <summary>
+    /// Watching Bronze, then joined at Silver from its TableScreen row and seated on its seat 2:
+    /// Bronze stays joined in the background while Silver shows.
+    /// </summary>
+    static GameSession SeatedAtSilverWithBronzeBehind()
+    {
+        GameSession game = AtTable();
+        ScreenManager.ShowScreen(ScreenEnum.TableScreen, new Room { id = "room-silver", roomName = "Silver" });
+        game.Until(() => GameSession.Find("tableDataGO(Clone)/JoinButton") != null);
+        game.Click("tableDataGO(Clone)/JoinButton");
+        game.Until(() => ScreenManager.currentScreen == ScreenEnum.GamePlayScreen && GameSession.IsOpen(PopUpType.GameInfoDialog));
+        game.Click("GameInfoDialog/CloseButton");
+        game.Click("Seat_2/SitHere_Container");
+        game.Until(() => Me != null);
+        Assert.Equal(new[] { "channel-bronze-1", "channel-silver-1" }, TeenPattiFactory.GameDataMap.Keys.OrderBy(k => k));
         return game;
     }
 
@@ -319,6 +338,24 @@ public class HandTests
     }
 
     [Fact]
+    public void EveryoneInTheSitOutListIsOnBreakThoughThePlayerIsListedFirst()
+    {
+        GameSession game = Seated(PriyaPacks);
+        try
+        {
+            GameSession.Server.Command("push gamePlayers {\"channelId\":\"channel-bronze-1\",\"inactivePlayers\":[\"bot-bronze-2\"],"
+                + "\"sitoutPlayers\":[\"" + Me.playerId + "\",\"bot-bronze-2\"]}");
+            game.Until(() => Me.playerState == PlayerState.ONBREAK);
+            Assert.True(Shown("ResumeGame_Btn"));
+            Assert.Equal(PlayerState.ONBREAK, TeenPattiFactory.game.joinTable.players["bot-bronze-2"].playerState);
+        }
+        finally
+        {
+            Leave(game);
+        }
+    }
+
+    [Fact]
     public void WhenTheTurnTimerRunsOutThePlayerIsSatOut()
     {
         GameSession.Server.TurnSeconds = 2;
@@ -335,6 +372,48 @@ public class HandTests
         finally
         {
             Leave(game);
+        }
+    }
+
+    [Fact]
+    public void BroadcastsOfAJoinedTableInTheBackgroundLeaveTheShownTableAlone()
+    {
+        GameSession game = SeatedAtSilverWithBronzeBehind();
+        try
+        {
+            TeenPattiGamePlay bronze = TeenPattiFactory.GameDataMap["channel-bronze-1"];
+            game.Until(() => MyTurn, 30);
+            UISprite ring = Table.myPlayer.timer.GetComponent<UISprite>();
+            game.Until(() => ring.fillAmount < 0.8f);
+            float left = ring.fillAmount;
+            decimal pot = TeenPattiFactory.game.joinTable.gamedata.totalPotAmount;
+            GameSession.Server.Command("push playerTurn {\"channelId\":\"channel-bronze-1\",\"playerId\":\"bot-bronze-1\",\"playerName\":\"Aarav\","
+                + "\"buyInAmount\":4990,\"showCard\":false,\"nextPlayerMove\":\"bot-bronze-2\",\"ofAmount\":10,\"moveType\":\"BLIND\","
+                + "\"updatedPotAmount\":[30],\"lastBlindAmt\":10,\"lastChaalAmt\":20,\"sideShowEnable\":false}");
+            GameSession.Server.Command("push playerSeated {\"channelId\":\"channel-bronze-1\",\"playerId\":\"guest-vikram\",\"playerName\":\"Vikram\","
+                + "\"playerAvatarId\":4,\"playerSeatIndex\":0,\"buyInAmount\":500,\"playerState\":\"NONE\"}");
+            GameSession.Server.Command("push sideShowStatus {\"channelId\":\"channel-bronze-1\",\"message\":\"Priya asked Aarav for a side show\","
+                + "\"requesterId\":\"bot-bronze-2\",\"responderId\":\"bot-bronze-1\",\"animate\":true,\"updatedPotAmount\":[999],"
+                + "\"params\":{\"channelId\":\"channel-bronze-1\"}}");
+            // The notices shown while Bronze (and then Silver) handle them.
+            List<string> notices = new List<string>();
+            game.Until(() =>
+            {
+                notices.Add(GameSession.Text("Notification/Text_Label"));
+                return bronze.joinTable.gamedata.totalPotAmount == 999m && notices.Count > 30;
+            });
+            // Bronze keeps its own state: the turn passed on and the new player is seated there.
+            Assert.Equal("bot-bronze-2", bronze.joinTable.gamedata.currentplayerId);
+            Assert.True(bronze.joinTable.players.ContainsKey("guest-vikram"));
+            // Silver's pot, turn timer, seats and notices are its own.
+            Assert.Equal(pot, TeenPattiFactory.game.joinTable.gamedata.totalPotAmount);
+            Assert.True(ring.fillAmount <= left, "the turn timer restarted");
+            Assert.DoesNotContain(Table.playerViews, v => v.playerName.text == "Vikram");
+            Assert.DoesNotContain("Aarav played a blind of 10 chips", notices);
+        }
+        finally
+        {
+            game.Dispose();
         }
     }
 }
