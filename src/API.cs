@@ -20,6 +20,9 @@ public class API : MonoBehaviour
 
     private static Dictionary<string, List<CallBackData>> routesBroadcasts = new Dictionary<string, List<global::CallBackData>>();
 
+    // Replies and broadcasts arrive on the network thread, so both maps are used under this lock.
+    private static readonly object callBacksLock = new object();
+
     private void Awake()
     {
         API.Instance = this;
@@ -40,10 +43,19 @@ public class API : MonoBehaviour
                     API.Disconnect();
                 }
                 // The client is built on a pool thread, so POMELO_CLIENT stays null until that
-                // finishes. A request made before then sends nothing.
+                // finishes. A request made before then sends nothing; broadcasts registered before
+                // then are hooked here.
                 ThreadingManager.RunAsync(delegate
                 {
-                    API.POMELO_CLIENT = new PomeloClient(host + ":" + port, call);
+                    PomeloClient client = new PomeloClient(host + ":" + port, call);
+                    lock (API.callBacksLock)
+                    {
+                        API.POMELO_CLIENT = client;
+                        foreach (string route in API.routesBroadcasts.Keys)
+                        {
+                            client.On(route, new Action<JsonObject>(API.BroadCastHandler));
+                        }
+                    }
                 });
             }
             else
@@ -95,11 +107,15 @@ public class API : MonoBehaviour
     {
         // The client handler is hooked once per route, and later callers are only added to the
         // list. After Disconnect clears the map, the next registration hooks the route again.
-        if (!API.routesBroadcasts.ContainsKey(route))
+        // Without a client the route is only stored, and InitializePomelo hooks it.
+        lock (API.callBacksLock)
         {
-            API.POMELO_CLIENT.On(route, new Action<JsonObject>(API.BroadCastHandler));
+            if (!API.routesBroadcasts.ContainsKey(route) && API.POMELO_CLIENT != null)
+            {
+                API.POMELO_CLIENT.On(route, new Action<JsonObject>(API.BroadCastHandler));
+            }
+            API.Create_BroadCast(route, callBack);
         }
-        API.Create_BroadCast(route, callBack);
     }
 
     private static void Create_BroadCast(string route, Action<JsonObject> actionCallBack)
@@ -126,26 +142,35 @@ public class API : MonoBehaviour
         callBackData.action = actionCallBack;
         // Only one callback is kept per route. A second request on a route that is still pending
         // keeps the first callback, and the second caller's callback is never called.
-        if (!API.routesCallBacks.ContainsKey(route))
+        lock (API.callBacksLock)
         {
-            API.routesCallBacks.Add(route, callBackData);
+            if (!API.routesCallBacks.ContainsKey(route))
+            {
+                API.routesCallBacks.Add(route, callBackData);
+            }
         }
     }
 
     public static void DeRegisterBroadCast(string route, Action<JsonObject> callBack)
     {
-        if (API.routesBroadcasts.ContainsKey(route) && API.routesBroadcasts[route].Count > 0)
+        lock (API.callBacksLock)
         {
-            // Removal uses delegate equality, so pass a delegate equal to the one registered, with
-            // the same method and target.
-            API.routesBroadcasts[route].RemoveAll((CallBackData data) => data.action == callBack);
+            if (API.routesBroadcasts.ContainsKey(route) && API.routesBroadcasts[route].Count > 0)
+            {
+                // Removal uses delegate equality, so pass a delegate equal to the one registered,
+                // with the same method and target.
+                API.routesBroadcasts[route].RemoveAll((CallBackData data) => data.action == callBack);
+            }
         }
     }
 
     public static void Disconnect()
     {
-        API.routesCallBacks.Clear();
-        API.routesBroadcasts.Clear();
+        lock (API.callBacksLock)
+        {
+            API.routesCallBacks.Clear();
+            API.routesBroadcasts.Clear();
+        }
         if (API.POMELO_CLIENT != null)
         {
             API.POMELO_CLIENT.disconnect();
@@ -159,13 +184,20 @@ public class API : MonoBehaviour
         try
         {
             text = dataReceived["route"].ToString();
-            if (API.routesCallBacks.ContainsKey(text))
+            CallBackData callBackData;
+            bool found;
+            lock (API.callBacksLock)
             {
-                CallBackData callBackData = API.routesCallBacks[text];
+                // Removed after the first reply, so a request callback fires at most once.
+                found = API.routesCallBacks.TryGetValue(text, out callBackData);
+                API.routesCallBacks.Remove(text);
+            }
+            // Queued outside the lock: EventProcessor runs callbacks, which send requests, under
+            // its own lock.
+            if (found)
+            {
                 callBackData.data = dataReceived;
                 EventProcessor.Instance.QueueEvent(callBackData);
-                // Removed after the first reply, so a request callback fires at most once.
-                API.routesCallBacks.Remove(text);
             }
         }
         catch (Exception ex)
@@ -182,13 +214,21 @@ public class API : MonoBehaviour
             text = dataReceived["route"].ToString();
             // Broadcast listeners receive the parsed "body", not the whole message.
             dataReceived = (SimpleJson.SimpleJson.DeserializeObject(dataReceived["body"].ToString()) as JsonObject);
-            if (API.routesBroadcasts.ContainsKey(text))
+            CallBackData[] listeners = null;
+            lock (API.callBacksLock)
             {
-                for (int i = 0; i < API.routesBroadcasts[text].Count; i++)
+                if (API.routesBroadcasts.ContainsKey(text))
                 {
-                    // The same CallBackData objects are reused, so a queued broadcast that has not
-                    // run yet carries the latest body.
-                    CallBackData callBackData = API.routesBroadcasts[text][i];
+                    listeners = API.routesBroadcasts[text].ToArray();
+                }
+            }
+            if (listeners != null)
+            {
+                for (int i = 0; i < listeners.Length; i++)
+                {
+                    // CallBackData is a struct, so each queued copy keeps its own body, also when
+                    // the next broadcast arrives before this one has run.
+                    CallBackData callBackData = listeners[i];
                     callBackData.data = dataReceived;
                     EventProcessor.Instance.QueueEvent(callBackData);
                 }

@@ -28,6 +28,37 @@ public class NetworkTests
     }
 
     [Fact]
+    public void ConnectorStillAnswersAfterMoreThan127Requests()
+    {
+        using (GameSession game = GameSession.InLobby())
+        {
+            for (int i = 0; i < 140; i++)
+            {
+                JsonObject reply = null;
+                TeenPattiFactory.api.Request(API_ROUTES.GET_ALL_ROOMS, r => reply = r, JsonFactory.GetAllRooms());
+                game.Until(() => reply != null, 3);
+            }
+        }
+    }
+
+    [Fact]
+    public void BroadcastsRegisteredRightAfterConnectingAgainReachTheirHandlers()
+    {
+        using (GameSession game = GameSession.InLobby())
+        {
+            // As the lobby's login does: connect to the connector, then register at once.
+            TeenPattiFactory.api.InitializePomelo(GameSession.Address, GameSession.Server.ConnectorPort.ToString());
+            TeenPattiFactory.api.BroadcastRegistration("playerCoins", TeenPattiGamePlay.OnMoneyHandler);
+            JsonObject entered = null;
+            game.Until(() => API.POMELO_CLIENT != null);
+            TeenPattiFactory.api.Request("connector.entryHandler.enter", r => entered = r, new JsonObject { { "playerId", PlayerLocalData.PlayerToken } });
+            game.Until(() => entered != null);
+            GameSession.Server.Command("push playerCoins {\"accountBal\":4321}");
+            game.Until(() => ProfileData.playerChips == 4321m);
+        }
+    }
+
+    [Fact]
     public void ServerListsRoomsJoinsSeatsAndDealsAHand()
     {
         using (GameSession game = GameSession.InLobby())

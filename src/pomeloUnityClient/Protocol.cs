@@ -46,11 +46,13 @@ namespace pomeloUnityClient
             string byteArrayString=string.Empty;
             try
             {
-                byteArrayString = Encoding.UTF8.GetString(byteArray);
+                // ISO-8859-1 turns each byte into the char of the same code, which the server
+                // reads back; UTF-8 would replace the bytes of 128 and above.
+                byteArrayString = Encoding.GetEncoding("ISO-8859-1").GetString(byteArray);
             }
             catch (System.Exception ex)
             {
-                Console.WriteLine(string.Format( "Error in new Encoding.UTF8.GetString:{0}", ex.Message));
+                Console.WriteLine(string.Format( "Error in new Encoding.GetString:{0}", ex.Message));
             }
             return (byteArrayString + jsonObject.ToString());
         }//encode

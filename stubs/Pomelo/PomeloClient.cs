@@ -138,12 +138,7 @@ namespace pomeloUnityClient
                     Debug.Log("Pomelo request " + route + " before the connection is up");
                     return;
                 }
-                // Every byte of the id stays below 0x80, so Protocol.encode's text survives UTF-8.
-                do
-                {
-                    lastId++;
-                }
-                while (((lastId | (lastId >> 8) | (lastId >> 16) | (lastId >> 24)) & 0x80) != 0);
+                lastId++;
                 pending[lastId] = new KeyValuePair<string, Action<JsonObject>>(route, action);
                 payload = Encoding.UTF8.GetBytes(Protocol.encode(lastId, route, msg));
                 byte[] frame = new byte[4 + payload.Length];
