@@ -48,6 +48,9 @@ public class PNS : MonoBehaviour {
 		if(focus)
 		{
 			PlayerPrefs.SetInt("pushdisplay", 0);
+				// Removed first, as Start and each earlier focus already added them.
+				Prime31.GoogleCloudMessagingManager.notificationReceivedEvent -=onNotificationReceived;
+				Prime31.GoogleCloudMessagingManager.registrationSucceededEvent -=onRegistrationReceived;
 				Prime31.GoogleCloudMessagingManager.notificationReceivedEvent +=onNotificationReceived;
 				Prime31.GoogleCloudMessagingManager.registrationSucceededEvent +=onRegistrationReceived;
 				Prime31.GoogleCloudMessaging.checkForNotifications();

@@ -228,6 +228,33 @@ public class NoticeTests
     }
 
     [Fact]
+    public void AfterAResumeAPushRegistrationIsSentOnce()
+    {
+        using (GameSession game = GameSession.InLobby())
+        {
+            int registrations = 0;
+            Action<string> log = GameSession.Server.Log;
+            GameSession.Server.Log = line => registrations += line.StartsWith("push registration of device gcm-again") ? 1 : 0;
+            try
+            {
+                PlayerLoop.SendApplicationPause(true);
+                PlayerLoop.SendApplicationFocus(false);
+                PlayerLoop.SendApplicationPause(false);
+                PlayerLoop.SendApplicationFocus(true);
+                game.Until(() => TeenPattiFactory.disconnectedPlayer == null);
+                Prime31.GoogleCloudMessagingManager.RegistrationSucceeded("gcm-again");
+                game.Until(() => registrations > 0);
+                game.Wait(0.5);
+                Assert.Equal(1, registrations);
+            }
+            finally
+            {
+                GameSession.Server.Log = log;
+            }
+        }
+    }
+
+    [Fact]
     public void APushNotificationOpensItsLinkAndReportsTheClick()
     {
         using (GameSession game = GameSession.InLobby())
