@@ -6,8 +6,8 @@ using SimpleJson;
 using UnityEngine;
 
 /// <summary>
-/// Static wrapper around one PomeloClient. Request callbacks are keyed by route, with one callback
-/// each. Broadcast callbacks are kept in a list per route. Both kinds are queued to EventProcessor,
+/// Static wrapper around one PomeloClient. Request callbacks are keyed by route, and a reply goes to
+/// every callback waiting on its route. Broadcast callbacks are kept in a list per route. Both kinds are queued to EventProcessor,
 /// so they run in its Update.
 /// </summary>
 public class API : MonoBehaviour
@@ -16,7 +16,7 @@ public class API : MonoBehaviour
 
     public static API Instance;
 
-    private static Dictionary<string, CallBackData> routesCallBacks = new Dictionary<string, global::CallBackData>();
+    private static Dictionary<string, List<CallBackData>> routesCallBacks = new Dictionary<string, List<global::CallBackData>>();
 
     private static Dictionary<string, List<CallBackData>> routesBroadcasts = new Dictionary<string, List<global::CallBackData>>();
 
@@ -140,14 +140,15 @@ public class API : MonoBehaviour
         CallBackData callBackData;
         callBackData = new CallBackData();
         callBackData.action = actionCallBack;
-        // Only one callback is kept per route. A second request on a route that is still pending
-        // keeps the first callback, and the second caller's callback is never called.
+        // A second request on a route that is still pending waits with the first, and the first
+        // reply on the route is given to both callbacks.
         lock (API.callBacksLock)
         {
             if (!API.routesCallBacks.ContainsKey(route))
             {
-                API.routesCallBacks.Add(route, callBackData);
+                API.routesCallBacks.Add(route, new List<CallBackData>());
             }
+            API.routesCallBacks[route].Add(callBackData);
         }
     }
 
@@ -184,20 +185,24 @@ public class API : MonoBehaviour
         try
         {
             text = dataReceived["route"].ToString();
-            CallBackData callBackData;
+            List<CallBackData> callBacks;
             bool found;
             lock (API.callBacksLock)
             {
                 // Removed after the first reply, so a request callback fires at most once.
-                found = API.routesCallBacks.TryGetValue(text, out callBackData);
+                found = API.routesCallBacks.TryGetValue(text, out callBacks);
                 API.routesCallBacks.Remove(text);
             }
             // Queued outside the lock: EventProcessor runs callbacks, which send requests, under
             // its own lock.
             if (found)
             {
-                callBackData.data = dataReceived;
-                EventProcessor.Instance.QueueEvent(callBackData);
+                for (int i = 0; i < callBacks.Count; i++)
+                {
+                    CallBackData callBackData = callBacks[i];
+                    callBackData.data = dataReceived;
+                    EventProcessor.Instance.QueueEvent(callBackData);
+                }
             }
         }
         catch (Exception ex)

@@ -77,7 +77,8 @@ public class DisconnectionProcess : MonoBehaviour
 
                 string _host = loginData.host;
                 string _port = loginData.port + string.Empty;
-                // On a failed login status nothing further happens and the loading overlay stays.
+                // On a failed login status the overlay is hidden; the exception handler has shown the
+                // reply's message.
                 if (loginData.status)
                 {
                     TeenPattiFactory.api.InitializePomelo(_host, _port, () =>
@@ -98,6 +99,10 @@ public class DisconnectionProcess : MonoBehaviour
                             ContinueGame();
                         }, JsonFactory.Reconnect(PlayerLocalData.PlayerToken), true);//end of join channel request                         
                     });//end of pomelo initialization                       
+                }
+                else
+                {
+                    loadingGO.SetActive(false);
                 }
             }, JsonFactory.Login(PlayerLocalData.PlayerToken), true);//end of login request           
         });//end of pomelo initialization
@@ -135,6 +140,13 @@ public class DisconnectionProcess : MonoBehaviour
         }
         TeenPattiFactory.api.Request("connector.entryHandler.getChannelsOfRoom", delegate (JsonObject callback)
         {
+            // A failed reply has been handled by the exception handler; for a room that is gone,
+            // or none saved, it shows the rooms and clears the snapshot.
+            if (callback["status"].ToString().ToLower() != "true")
+            {
+                loadingGO.SetActive(false);
+                return;
+            }
             tableData = new TableData(callback.ToString());
 
             table = tableData.tables.Find(delegate (Table tableTemp)

@@ -47,12 +47,10 @@ public class NetworkTests
         using (GameSession game = GameSession.InLobby())
         {
             // As the lobby's login does: connect to the connector, then register at once.
-            TeenPattiFactory.api.InitializePomelo(GameSession.Address, GameSession.Server.ConnectorPort.ToString());
+            bool connected = false;
+            TeenPattiFactory.api.InitializePomelo(GameSession.Address, GameSession.Server.ConnectorPort.ToString(), () => connected = true);
             TeenPattiFactory.api.BroadcastRegistration("playerCoins", TeenPattiGamePlay.OnMoneyHandler);
-            JsonObject entered = null;
-            game.Until(() => API.POMELO_CLIENT != null);
-            TeenPattiFactory.api.Request("connector.entryHandler.enter", r => entered = r, new JsonObject { { "playerId", PlayerLocalData.PlayerToken } });
-            game.Until(() => entered != null);
+            game.Until(() => connected);
             GameSession.Server.Command("push playerCoins {\"accountBal\":4321}");
             game.Until(() => ProfileData.playerChips == 4321m);
         }

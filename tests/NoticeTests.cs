@@ -228,6 +228,34 @@ public class NoticeTests
     }
 
     [Fact]
+    public void PauseAndResumeRightAfterLeavingTheTableEndOnTheRoomsWithoutTheOverlay()
+    {
+        using (GameSession game = AtTable(false))
+        {
+            Leave(game);
+            Assert.Equal(ScreenEnum.GamePlayScreen, ScreenManager.currentScreen);
+            PlayerLoop.SendApplicationPause(true);
+            PlayerLoop.SendApplicationPause(false);
+            game.Until(() => TeenPattiFactory.disconnectedPlayer == null && ScreenManager.currentScreen == ScreenEnum.RoomScreen);
+            game.Until(() => !DisconnectionProcess.Instance.loadingGO.activeSelf, 3);
+        }
+    }
+
+    [Fact]
+    public void AFailedLoginOnResumeShowsItsMessageWithoutTheOverlay()
+    {
+        using (GameSession game = InRooms())
+        {
+            PlayerLocalData.PlayerToken = "unknown-token";
+            PlayerLoop.SendApplicationPause(true);
+            PlayerLoop.SendApplicationPause(false);
+            game.Until(() => GameSession.IsOpen(PopUpType.SomethingWentWrongDialog));
+            Assert.Equal("Player not registered on server, please register again", Content(PopUpType.SomethingWentWrongDialog));
+            game.Until(() => !DisconnectionProcess.Instance.loadingGO.activeSelf, 3);
+        }
+    }
+
+    [Fact]
     public void AfterAResumeAPushRegistrationIsSentOnce()
     {
         using (GameSession game = GameSession.InLobby())
