@@ -30,11 +30,11 @@ public class OfflinePomeloAPIs : IPomeloAPIs
     /// </summary>
     public void FireBroadCasts(string route, int id)
     {
-        // The count is read again on every pass because a handler may deregister itself while the
-        // loop runs.
-        for (int i = 0; i < broadCasts[route].Count; i++)
+        // A copy is walked, because a handler may deregister itself while the loop runs.
+        Action<JsonObject>[] actions = broadCasts[route].ToArray();
+        for (int i = 0; i < actions.Length; i++)
         {
-            Action<JsonObject> action = broadCasts[route][i];
+            Action<JsonObject> action = actions[i];
             switch (route)
             {
                 case "gameStarted":

@@ -6,6 +6,8 @@ public static class ThreadingManager
 {
     private static int numThreads;
 
+    private static readonly object countLock = new object();
+
     public static int maxThreads = 8;
 
     public static int NumThreads
@@ -22,11 +24,16 @@ public static class ThreadingManager
     /// </summary>
     public static Thread RunAsync(Action a)
     {
-        while (ThreadingManager.numThreads >= ThreadingManager.maxThreads)
+        // The check and the increment are made under one lock, so two callers cannot both take
+        // the last slot.
+        lock (ThreadingManager.countLock)
         {
-            Thread.Sleep(1);
+            while (ThreadingManager.numThreads >= ThreadingManager.maxThreads)
+            {
+                Thread.Sleep(1);
+            }
+            Interlocked.Increment(ref ThreadingManager.numThreads);
         }
-        Interlocked.Increment(ref ThreadingManager.numThreads);
         ThreadPool.QueueUserWorkItem(new WaitCallback(ThreadingManager.RunAction), a);
         return null;
     }
@@ -37,8 +44,9 @@ public static class ThreadingManager
         {
             ((ThreadedFunc)func)();
         }
-        catch
+        catch (Exception ex)
         {
+            Debug.LogException(ex);
             return;
         }
         finally
@@ -49,14 +57,15 @@ public static class ThreadingManager
 
     private static void RunAction(object action)
     {
-        // The action's exceptions are swallowed. The finally still decrements the count, so a
+        // The action's exceptions are logged. The finally still decrements the count, so a
         // failing action frees its slot.
         try
         {
             ((Action)action)();
         }
-        catch
+        catch (Exception ex)
         {
+            Debug.LogException(ex);
             return;
         }
         finally
