@@ -7,8 +7,8 @@ using UnityEngine;
 
 /// <summary>
 /// Static wrapper around one PomeloClient. Request callbacks are keyed by route, and a reply goes to
-/// every callback waiting on its route. Broadcast callbacks are kept in a list per route. Both kinds are queued to EventProcessor,
-/// so they run in its Update.
+/// every callback waiting on its route. Broadcast callbacks are kept in a list per route. Both kinds
+/// are queued to EventProcessor, so they run in its Update.
 /// </summary>
 public class API : MonoBehaviour
 {

@@ -77,8 +77,8 @@ public class DisconnectionProcess : MonoBehaviour
 
                 string _host = loginData.host;
                 string _port = loginData.port + string.Empty;
-                // On a failed login status the overlay is hidden; the exception handler has shown the
-                // reply's message.
+                // On a failed login status the overlay is hidden; the exception handler has shown
+                // the reply's message.
                 if (loginData.status)
                 {
                     TeenPattiFactory.api.InitializePomelo(_host, _port, () =>
