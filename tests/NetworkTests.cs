@@ -28,6 +28,35 @@ public class NetworkTests
     }
 
     [Fact]
+    public void ConnectorStillAnswersAfterMoreThan127Requests()
+    {
+        using (GameSession game = GameSession.InLobby())
+        {
+            for (int i = 0; i < 140; i++)
+            {
+                JsonObject reply = null;
+                TeenPattiFactory.api.Request(API_ROUTES.GET_ALL_ROOMS, r => reply = r, JsonFactory.GetAllRooms());
+                game.Until(() => reply != null, 3);
+            }
+        }
+    }
+
+    [Fact]
+    public void BroadcastsRegisteredRightAfterConnectingAgainReachTheirHandlers()
+    {
+        using (GameSession game = GameSession.InLobby())
+        {
+            // As the lobby's login does: connect to the connector, then register at once.
+            bool connected = false;
+            TeenPattiFactory.api.InitializePomelo(GameSession.Address, GameSession.Server.ConnectorPort.ToString(), () => connected = true);
+            TeenPattiFactory.api.BroadcastRegistration("playerCoins", TeenPattiGamePlay.OnMoneyHandler);
+            game.Until(() => connected);
+            GameSession.Server.Command("push playerCoins {\"accountBal\":4321}");
+            game.Until(() => ProfileData.playerChips == 4321m);
+        }
+    }
+
+    [Fact]
     public void ServerListsRoomsJoinsSeatsAndDealsAHand()
     {
         using (GameSession game = GameSession.InLobby())

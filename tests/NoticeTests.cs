@@ -228,6 +228,61 @@ public class NoticeTests
     }
 
     [Fact]
+    public void PauseAndResumeRightAfterLeavingTheTableEndOnTheRoomsWithoutTheOverlay()
+    {
+        using (GameSession game = AtTable(false))
+        {
+            Leave(game);
+            Assert.Equal(ScreenEnum.GamePlayScreen, ScreenManager.currentScreen);
+            PlayerLoop.SendApplicationPause(true);
+            PlayerLoop.SendApplicationPause(false);
+            game.Until(() => TeenPattiFactory.disconnectedPlayer == null && ScreenManager.currentScreen == ScreenEnum.RoomScreen);
+            game.Until(() => !DisconnectionProcess.Instance.loadingGO.activeSelf, 3);
+        }
+    }
+
+    [Fact]
+    public void AFailedLoginOnResumeShowsItsMessageWithoutTheOverlay()
+    {
+        using (GameSession game = InRooms())
+        {
+            PlayerLocalData.PlayerToken = "unknown-token";
+            PlayerLoop.SendApplicationPause(true);
+            PlayerLoop.SendApplicationPause(false);
+            game.Until(() => GameSession.IsOpen(PopUpType.SomethingWentWrongDialog));
+            Assert.Equal("Player not registered on server, please register again", Content(PopUpType.SomethingWentWrongDialog));
+            game.Until(() => !DisconnectionProcess.Instance.loadingGO.activeSelf, 3);
+        }
+    }
+
+    [Fact]
+    public void AfterAResumeAPushRegistrationIsSentOnce()
+    {
+        using (GameSession game = GameSession.InLobby())
+        {
+            int registrations = 0;
+            Action<string> log = GameSession.Server.Log;
+            GameSession.Server.Log = line => registrations += line.StartsWith("push registration of device gcm-again") ? 1 : 0;
+            try
+            {
+                PlayerLoop.SendApplicationPause(true);
+                PlayerLoop.SendApplicationFocus(false);
+                PlayerLoop.SendApplicationPause(false);
+                PlayerLoop.SendApplicationFocus(true);
+                game.Until(() => TeenPattiFactory.disconnectedPlayer == null);
+                Prime31.GoogleCloudMessagingManager.RegistrationSucceeded("gcm-again");
+                game.Until(() => registrations > 0);
+                game.Wait(0.5);
+                Assert.Equal(1, registrations);
+            }
+            finally
+            {
+                GameSession.Server.Log = log;
+            }
+        }
+    }
+
+    [Fact]
     public void APushNotificationOpensItsLinkAndReportsTheClick()
     {
         using (GameSession game = GameSession.InLobby())
