@@ -1434,7 +1434,11 @@ public class TeenPattiGamePlay
 		TeenPattiFactory.api.DeRegisterBroadcast("playerBuyIn", OnPlayerBuyIn);
 		TeenPattiFactory.api.DeRegisterBroadcast("hourlyBonusReset", OnHourlyBonus);
 		TeenPattiFactory.api.DeRegisterBroadcast("dailyBonusReset", OnDailyBonus);
-		// The timer object is destroyed here, so this instance must not start a timer afterwards.
-		UnityEngine.Object.DestroyImmediate(timerObj.gameObject);
+		// Every joined table shares the timer, so it is destroyed with the last table that leaves, or
+		// once when all go together; this instance must not start a timer afterwards.
+		if (timerObj && (TeenPattiFactory.GameDataMap.Count == 0 || TeenPattiFactory.GameDataMap.ContainsKey(joinTable.channelid)))
+		{
+			UnityEngine.Object.DestroyImmediate(timerObj.gameObject);
+		}
 	}
 }

@@ -166,6 +166,10 @@ public class RoomTests
             game.Until(() => ScreenManager.currentScreen == ScreenEnum.RoomScreen && GameSession.IsOpen(PopUpType.PlayerWinLoseDialog));
             Assert.Equal("Bronze*Table 1", GameSession.Text("1_RoomBtn/PlayerRoomName_Label"));
             Assert.Equal("Silver*Table 1", GameSession.Text("2_RoomBtn/PlayerRoomName_Label"));
+            // Leaving Silver leaves Bronze the turn timer that the two tables share.
+            TeenPattiFactory.game.LeaveRequest();
+            game.Until(() => TeenPattiFactory.GameDataMap.Count == 1);
+            Assert.True(TeenPattiFactory.GameDataMap["channel-bronze-1"].timerObj);
         }
     }
 
