@@ -37,6 +37,11 @@ public class BackOptionsDialog : PopUpBase {
 			//adding for sngle userjoin issue back button
 			if(TeenPattiFactory.game.mySittedPlayer == null)
 			{
+				// The dropped games stop listening, or a table joined again hears each broadcast twice.
+				foreach (TeenPattiGamePlay gameData in TeenPattiFactory.GameDataMap.Values)
+				{
+					gameData.DeRegisterBroadCasts();
+				}
 				TeenPattiFactory.GameDataMap.Clear ();
 			}
 

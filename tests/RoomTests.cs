@@ -91,6 +91,17 @@ public class RoomTests
             Player bot = TeenPattiFactory.game.joinTable.players["bot-bronze-1"];
             Assert.Equal("Aarav", GamePlayScreen.Instance.playerViews[bot.playerRotatedPos].playerName.text);
             Assert.Contains(GameSession.Server.Tables.First(t => t.Id == "channel-bronze-1").Watchers, w => w == PlayerLocalData.PlayerToken);
+            // Back to the rooms while watching and in again: the table's chat is heard once.
+            game.Click("BackButton");
+            game.Click("BackToRoomBtn");
+            game.Until(() => ScreenManager.currentScreen == ScreenEnum.RoomScreen && GameSession.Find("Play_Button#3") != null);
+            Tables.Join(game);
+            int chats = 0;
+            TeenPattiEvents.OnChat += chat => chats++;
+            GameSession.Server.Command("push onChat {\"channelId\":\"channel-bronze-1\",\"playerId\":\"bot-bronze-1\",\"msg\":\"hello\"}");
+            game.Until(() => chats > 0);
+            game.Wait(0.5);
+            Assert.Equal(1, chats);
         }
     }
 
