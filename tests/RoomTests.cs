@@ -11,9 +11,11 @@ internal static class Tables
         GameSession game = GameSession.InLobby();
         game.Until(() => GameSession.IsOpen(PopUpType.DailyBonusDialog));
         game.Click("Collect");
-        // The bonus's updateProfile is answered first: API keeps one callback per route.
-        game.Until(() => GameSession.Server.Accounts[PlayerLocalData.PlayerToken].DailyCollected);
-        game.Wait(0.3);
+        // The bonus's updateProfile is answered first, after the bonus details that the lobby asked for
+        // on show; those may come back after the click and open the dialog again, which the player closes.
+        game.Until(() => ProfileData.dailyBonusCollected);
+        game.Wait(1);
+        PopUpManager.HideOverlayedPopUp(PopUpType.DailyBonusDialog, false);
         game.Type("userNameInput", "Ravi");
         game.Click("LoginButton");
         game.Until(() => GameSession.IsOpen(PopUpType.AvatarDialog) && !GameSession.IsOpen(PopUpType.LoginDialog));
