@@ -469,13 +469,22 @@ public class TeenPattiGamePlay
 	}
 
 	/// <summary>
+	/// Whether this table is the factory's current game, the one shown and the one whose turn timer
+	/// every joined table shares.
+	/// </summary>
+	private bool IsCurrentGame
+	{
+		get { return TeenPattiFactory.currentChannelID == joinTable.channelid; }
+	}
+
+	/// <summary>
 	/// Passes only when the message is for this table, this table is the factory's current game and
 	/// the gameplay screen is showing. Handlers update model state after VerifyChannel alone, but
 	/// raise UI events only after this check.
 	/// </summary>
 	private bool VerifyCurrentChannel(JsonObject jsonObj)
 	{
-		return GamePlayScreen.Instance.gameObject.activeSelf && TeenPattiFactory.currentChannelID == joinTable.channelid && joinTable.channelid == jsonObj["channelId"].ToString();
+		return GamePlayScreen.Instance.gameObject.activeSelf && IsCurrentGame && joinTable.channelid == jsonObj["channelId"].ToString();
 	}
 
 	private void OnSitHandler(JsonObject jsonObj)
@@ -715,7 +724,7 @@ public class TeenPattiGamePlay
 			}
 			// If the leaving player held the turn, their running turn timer is stopped before the
 			// turn moves on. The timer is the shown table's, so only the current game stops it.
-			if (playerId == joinTable.gamedata.currentplayerId && TeenPattiFactory.currentChannelID == joinTable.channelid)
+			if (playerId == joinTable.gamedata.currentplayerId && IsCurrentGame)
 			{
 				timerObj.FireEmergencyEvent();
 			}
@@ -768,7 +777,7 @@ public class TeenPattiGamePlay
 			if (VerifyChannel(jsonObj))
 			{
 				string playerId = jsonObj["playerId"].ToString();
-				if (playerId == joinTable.gamedata.currentplayerId && TeenPattiFactory.currentChannelID == joinTable.channelid)
+				if (playerId == joinTable.gamedata.currentplayerId && IsCurrentGame)
 				{
 					timerObj.FireEmergencyEvent();
 				}
@@ -876,7 +885,7 @@ public class TeenPattiGamePlay
 				// WAITING makes any repeat of the same message a no-op.
 				if (joinTable.gamedata.gamestate == GameState.GAMEISON || joinTable.gamedata.gamestate == GameState.CARDTOBEDISTRIB)
 				{
-					if (TeenPattiFactory.currentChannelID == joinTable.channelid)
+					if (IsCurrentGame)
 					{
 						timerObj.FireEmergencyEvent();
 					}
@@ -966,7 +975,7 @@ public class TeenPattiGamePlay
 			else
 			{
 				joinTable.gamedata.currentplayerId = nextPlayerId;
-				if (TeenPattiFactory.currentChannelID == joinTable.channelid)
+				if (IsCurrentGame)
 				{
 					timerObj.FireEmergencyEvent();
 				}
@@ -1063,7 +1072,7 @@ public class TeenPattiGamePlay
 	/// </summary>
 	public void StartTimer()
 	{
-		if (TeenPattiFactory.currentChannelID != joinTable.channelid)
+		if (!IsCurrentGame)
 		{
 			return;
 		}
