@@ -51,6 +51,17 @@ public class LobbyTests
         game.Until(() => ScreenManager.currentScreen == ScreenEnum.LoginScreen && ScreenManager.screenState == ScreenState.SHOWN);
     }
 
+    /// <summary>Opens the reset from the lobby settings and sends a new password with no current one; it is refused.</summary>
+    static void ResetWithoutTheCurrentPassword(GameSession game, string password)
+    {
+        game.Click("SettingButton");
+        game.Click("ChangePasswordBtn");
+        game.Type("newPasswordLabel", password);
+        game.Type("confirmPasswordLabel", password);
+        game.Click("ResetButton");
+        game.Until(() => GameSession.Text("ResetPasswordDialog/statusLabel") == "Current Password is incorrect");
+    }
+
     [Fact]
     public void GuestNameIsSentOnlyWhenTypedAndTheLobbyShowsIt()
     {
@@ -258,12 +269,7 @@ public class LobbyTests
         using (GameSession game = new GameSession(true, folder))
         {
             game.Until(() => ScreenManager.screenState == ScreenState.SHOWN && ScreenManager.currentScreen == ScreenEnum.LoginScreen);
-            game.Click("SettingButton");
-            game.Click("ChangePasswordBtn");
-            game.Type("newPasswordLabel", "efgh");
-            game.Type("confirmPasswordLabel", "efgh");
-            game.Click("ResetButton");
-            game.Until(() => GameSession.Text("ResetPasswordDialog/statusLabel") == "Current Password is incorrect");
+            ResetWithoutTheCurrentPassword(game, "efgh");
             game.Type("oldPasswordLabel", "abcd");
             game.Click("ResetButton");
             game.Until(() => PopUpManager.CurrentOverlayedPopUps.Count == 0);
@@ -278,12 +284,7 @@ public class LobbyTests
         {
             // The password was set with an earlier client, which kept none on the device.
             Me.Password = "abcd";
-            game.Click("SettingButton");
-            game.Click("ChangePasswordBtn");
-            game.Type("newPasswordLabel", "efgh");
-            game.Type("confirmPasswordLabel", "efgh");
-            game.Click("ResetButton");
-            game.Until(() => GameSession.Text("ResetPasswordDialog/statusLabel") == "Current Password is incorrect");
+            ResetWithoutTheCurrentPassword(game, "efgh");
             Assert.Equal("abcd", Me.Password);
         }
     }
